@@ -1,0 +1,9 @@
+using MiniJSON;
+using RSG;
+
+public class FileManager_iCloud : FileManager_Local
+{
+	public FileManager_iCloud()
+	{
+	}
+}

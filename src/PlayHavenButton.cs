@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayHavenButton : MonoBehaviour 
+{
+	[SerializeField]
+	string m_placement;
+
+	void OnClick()
+	{
+	}
+}
