@@ -119,7 +119,7 @@ public class MainMenu : Menu
                 ItemSet itemSet = itemManager.GetItemSet("character");
                 if (itemSet.CurrentItem != null)
                 {
-                    string characterIconToSet = (itemSet.CurrentItem as Character).iconTextureName;
+                    string characterIconToSet = (itemSet.CurrentItem as Item_Character).iconTextureName;
                     if (selectedCharacterIcon.mainTexture == null)
                     {
                         selectedCharacterIcon.mainTexture = AssetManager.LoadAsset<Texture>(characterIconToSet);

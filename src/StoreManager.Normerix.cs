@@ -27,7 +27,7 @@ public class StoreManager_Normerix : StoreManager
 		}
 	}
 
-	private Dictionary<string, Normerix_Item> m_products;
+	private Dictionary<string, Normerix_Item> m_products = new Dictionary<string, Normerix_Item>();
 
 	private bool m_billingSupported;
 
@@ -46,7 +46,14 @@ public class StoreManager_Normerix : StoreManager
 	/** LoadProductList ***/
     public override void LoadProductList( string[] productIds )
     {
+		m_billingSupported = Normerix1Manager.Instance.IsAndroidAvaible;
 		initProduct();
+    }
+
+	/** PurchaseProduct ***/
+    public override void PurchaseProduct( string productId )
+    {
+		Normerix1Manager.Instance.DoNormerix1Purchase( this.GetPayIdWithProduct( productId ) );
     }
 
 	/** GetProductFormattedCost ***/

@@ -484,7 +484,7 @@ public class qiandaodragpanel : UIDraggablePanel
 			
 			if( pushmenu.ShowBeforeMainMenu)
 			{
-				pushmenu.m_pushType = PushMenu.PushType.first;
+				pushmenu.m_pushType = PushType.first;
 				pushmenu.SetPushMenu();
 				is2 = true;
 			}

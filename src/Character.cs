@@ -1,0 +1,9 @@
+/// <summary>
+/// The playable characters; Item_Character picks one.
+/// </summary>
+public enum Character
+{
+    Finn,
+    BMO,
+    Fionna
+}

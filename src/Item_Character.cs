@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// A playable character. The selected one's instance is Item_Character.Instance.
+/// </summary>
+public class Item_Character : Item
+{
+    public static Item_Character Instance;
+
+    public Character character;
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        Instance = this;
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        if (Instance == this)
+            Instance = null;
+    }
+}

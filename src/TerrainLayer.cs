@@ -1,0 +1,9 @@
+/// <summary>
+/// The depth layers that have a terrain of their own: the game layer the player skis on, and the
+/// scenery behind it.
+/// </summary>
+public enum TerrainLayer
+{
+    Game,
+    Background
+}
