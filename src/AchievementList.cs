@@ -11,6 +11,14 @@ public class AchievementList : MonoBehaviour
     [SerializeField] private Color m_highlightColor = Color.yellow;
     [SerializeField] private Color m_normalColor = Color.white;
 
+    // A list on a panel that comes and goes (the pause menu's, the peek as a run starts) fills
+    // itself each time it appears.
+    void OnEnable()
+    {
+        if (AchievementManager.Instance != null)
+            Show();
+    }
+
     public void Show()
     {
         gameObject.SetActive(true);

@@ -13,6 +13,9 @@ public class Item_Character : Item
     {
         base.OnEnable();
         Instance = this;
+        // The selected starting skier spawns this character's skier from now on.
+        if (StartingSkier.Instance)
+            StartingSkier.Instance.SetCharacter(character);
     }
 
     protected override void OnDisable()

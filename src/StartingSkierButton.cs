@@ -20,6 +20,7 @@ public class StartingSkierButton : MonoBehaviour
         set
         {
             m_startingSkier = value;
+            name = value.name;
             m_icon.mainTexture = AssetManager.LoadAsset<Texture>(value.IconTextureNameSmall);
             Refresh();
         }

@@ -20,6 +20,7 @@ public class StartingSlopeButton : MonoBehaviour
         set
         {
             m_startingSlope = value;
+            name = value.name;
             m_icon.mainTexture = AssetManager.LoadAsset<Texture>(value.iconTextureName);
             Refresh();
         }

@@ -51,19 +51,19 @@ public static class Host
                     return error;
                 if (words[0] == "click")
                 {
-                    UICamera.Notify(target, "OnPress", true);
-                    UICamera.Notify(target, "OnPress", false);
-                    UICamera.Notify(target, "OnClick", null);
+                    Touch(target, "OnPress", true);
+                    Touch(target, "OnPress", false);
+                    Touch(target, "OnClick", null);
                 }
                 else
                 {
-                    UICamera.Notify(target, "OnPress", words[0] == "press");
+                    Touch(target, "OnPress", words[0] == "press");
                 }
                 PlayerLoop.RunFrame();
                 return "";
             case "tap":
             case "untap":
-                UICamera.Notify(null, "OnPress", words[0] == "tap");
+                Touch(null, "OnPress", words[0] == "tap");
                 PlayerLoop.RunFrame();
                 return "";
             case "key":
@@ -86,6 +86,13 @@ public static class Host
             default:
                 return "unknown command: " + words[0] + " (click, press, release, tap, untap, key, wait, background, foreground, show, quit)";
         }
+    }
+
+    /// <summary>A touch reaches the game during the next frame, as NGUI's camera handles input
+    /// within a frame; what it starts answers in the frames after.</summary>
+    private static void Touch(GameObject target, string message, object arg)
+    {
+        PlayerLoop.RunNextFrame(() => UICamera.Notify(target, message, arg));
     }
 
     /// <summary>The path of a GameObject from its root, names joined by '/'.</summary>
