@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Puts a distance marker on the slope every interval units from the start.
+/// Puts a distance marker on the slope every interval units from the start, and keeps the best
+/// distance reached (GameState "best_distance"), where the best-distance sign stands in later runs.
 /// </summary>
 public class DistanceSpawner : MonoBehaviour
 {
@@ -25,6 +26,10 @@ public class DistanceSpawner : MonoBehaviour
 
     void Update()
     {
+        float distance = SkiGameManager.Instance.CurrentDistance;
+        if (distance > GameState.GetFloat("best_distance"))
+            GameState.SetFloat("best_distance", distance);
+
         if (!marker)
             return;
 

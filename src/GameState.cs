@@ -48,6 +48,11 @@ public static class GameState
         return PlayerPrefs.GetFloat(key);
     }
 
+    public static void SetFloat(string key, float value)
+    {
+        PlayerPrefs.SetFloat(key, value);
+    }
+
     public static string GetString(string key)
     {
         return PlayerPrefs.GetString(key);

@@ -49,10 +49,16 @@ public class ItemSet
     }
 
     /// <summary>
-    /// Index -1 selects nothing. save keeps the index in GameState for ItemManager.Load.
+    /// Index -1 selects nothing. save keeps the index in GameState for ItemManager.Load. A set of
+    /// things bought rather than worn (no default: boosts, upgrades, packs, gifts) keeps no
+    /// selection, so the shop's selecting a purchase there to keep does nothing; a selection for
+    /// the moment (the second chance's jetpack, unsaved) goes ahead.
     /// </summary>
     public void SelectItem(int index, bool save)
     {
+        if (save && defaultIndex < 0)
+            return;
+
         // The old copy is switched off at once, so its OnDisable undoes it before the new one is
         // enabled (Destroy itself only happens at the end of the frame).
         if (m_itemInstance)

@@ -110,6 +110,12 @@ public static partial class Scene
         rareChestPrize.displayName = "PRIZE_RAREBOX";
         rareChestPrize.iconTextureName = "gui_prize_rarebox";
         rareChestPrize.mysteryContainer = rareChest;
+        // A common box to keep (not opened at once): the daily challenge's fourth-day reward.
+        Item_MysteryContainerCollectable boxPrize = Prefab<Item_MysteryContainerCollectable>("Prize_MysteryBox");
+        boxPrize.displayName = "ITEM_MYSTERYBOX";
+        boxPrize.iconTextureName = "gui_item_mysterybox";
+        boxPrize.mysteryContainer = commonChest;
+        boxPrize.count = 1;
         foreach (Item boost in new Item[] { coinMagnetItem, blueBoostItem, headstartItem })
             boost.uiRewardData.prefab = s_rewardModel;
 
@@ -120,7 +126,8 @@ public static partial class Scene
             CataloguePrizeDraw(coinMagnetItem, MysteryItem.Rarity.Common, 15),
             CataloguePrizeDraw(blueBoostItem, MysteryItem.Rarity.Common, 10),
             CataloguePrizeDraw(gems5, MysteryItem.Rarity.Rare, 6),
-            CataloguePrizeDraw(rareChestPrize, MysteryItem.Rarity.Rare, 4),
+            // The rare box is the common box's jackpot: the prize list shows its jackpot prize.
+            CataloguePrizeDraw(rareChestPrize, MysteryItem.Rarity.Jackpot, 4),
         };
         rareChest.items = new MysteryItem[]
         {
@@ -209,10 +216,12 @@ public static partial class Scene
             CatalogueSet("product", -1, adventureGift, coinDoubler),
             CatalogueSet("hideitem", -1, tenChests, activeCodeGift),
             CatalogueSet("gizmo", -1, secondChance),
+            // The skis worn: the selected copy sets PlayerSkier's drag and grip ratios.
+            CatalogueSet("skis", 0, CatalogueItem<Item_Skis>("Skis_Default", "SKIS_DEFAULT", Currency.Coin, 0)),
         };
 
         BuildMissionsAndLevels();
-        BuildDailyFood(new Item[] { coins500, coinMagnetItem, coins1000, blueBoostItem, gems10 });
+        BuildDailyFood(new Item[] { coins500, coinMagnetItem, coins1000, boxPrize, gems10 });
     }
 
     static partial void WireCatalogue()

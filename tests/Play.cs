@@ -24,6 +24,20 @@ public abstract class Play : IDisposable
         Host.Boot(SaveFolder, 1);
     }
 
+    /// <summary>From the first launch's title with the login reward on top: closes the reward
+    /// unclaimed, leaving the title.</summary>
+    protected string Title()
+    {
+        return Do("click qiandao/close");
+    }
+
+    /// <summary>From the first launch: the title, Play, and the skier on the slope.</summary>
+    protected string StartRun()
+    {
+        Title();
+        return Do("click PlayButton", "wait 4");
+    }
+
     /// <summary>Runs the commands, failing on one the host refuses or on a script exception.</summary>
     protected string Do(params string[] commands)
     {
