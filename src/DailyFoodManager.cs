@@ -98,37 +98,4 @@ public class DailyFoodManager : MonoBehaviour
             }
         }
     }
-
-    /// <summary>
-    /// An ingredient (as the dish names it) was found in a run. Finding the last one of today's
-    /// dish completes today's challenge and gives today's reward.
-    /// </summary>
-    public void CollectIngredient(Ingredient ingredient)
-    {
-        if (m_currentFood == null || GameState.HasKey(TodayKey))
-            return;
-
-        bool complete = true;
-        bool found = false;
-        foreach (Food.IngredientSlot slot in m_currentFood.Slots)
-        {
-            if (!found && !slot.collected && slot.ingredient == ingredient)
-            {
-                slot.collected = true;
-                found = true;
-            }
-            complete &= slot.collected;
-        }
-
-        if (found && complete)
-        {
-            int dayCounter = DayCounter;
-            GameState.SetInt(dayCounterKey, dayCounter);
-            GameState.SetInt(lastDayKey, Today);
-            GameState.SetString(TodayKey, "done");
-            if (items.Length > 0)
-                items[dayCounter].Activate();
-            GameState.Save();
-        }
-    }
 }

@@ -11,12 +11,8 @@ public class SoundManager : MonoBehaviour
     private const string MusicEnabledKey = "MusicEnabled";
     private const string SFXEnabledKey = "SFXEnabled";
 
-    private MusicInterface m_currentMusic;
-    private Sound m_lastSound;
-
     // The music the game has asked for; it is heard only while music is enabled.
-    public MusicInterface CurrentMusic { get { return m_currentMusic; } }
-    public Sound LastSound { get { return m_lastSound; } }
+    private MusicInterface m_currentMusic;
 
     public bool MusicEnabled
     {
@@ -32,13 +28,7 @@ public class SoundManager : MonoBehaviour
     public bool SFXEnabled
     {
         get { return PlayerPrefs.GetInt(SFXEnabledKey, 1) != 0; }
-        set
-        {
-            // Switching sound effects off cuts the one playing.
-            if (!value)
-                m_lastSound = null;
-            PlayerPrefs.SetInt(SFXEnabledKey, value ? 1 : 0);
-        }
+        set { PlayerPrefs.SetInt(SFXEnabledKey, value ? 1 : 0); }
     }
 
     void Awake()
@@ -51,7 +41,6 @@ public class SoundManager : MonoBehaviour
         if (!sound || !SFXEnabled)
             return;
 
-        m_lastSound = sound;
         Debug.Log("Sound: " + sound.name);
     }
 

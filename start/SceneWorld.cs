@@ -188,11 +188,7 @@ public static partial class Scene
     private static AnimatedSprite SleepingSprite(string name, Transform parent)
     {
         AnimatedSprite sprite = Add<AnimatedSprite>(name, parent);
-        AnimatedSprite.Clip sleeping = new AnimatedSprite.Clip();
-        sleeping.name = "sleeping";
-        sleeping.frameCount = 2;
-        sleeping.framesPerSecond = 2f;
-        Set(sprite, "m_clips", new[] { sleeping });
+        Set(sprite, "m_animations", new[] { "sleeping" });
         return sprite;
     }
 }

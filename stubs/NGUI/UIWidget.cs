@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIWidget: the base of every drawn UI element (label, sprite, texture). It keeps
-// the widget's colour and alpha; nothing is drawn here, so "changed" only marks that a draw call
+// the widget's colour; nothing is drawn here, so "changed" only marks that a draw call
 // would have to rebuild the widget.
 using UnityEngine;
 
@@ -15,16 +15,6 @@ public class UIWidget : MonoBehaviour
         set
         {
             m_color = value;
-            m_changed = true;
-        }
-    }
-
-    public float alpha
-    {
-        get { return m_color.a; }
-        set
-        {
-            m_color.a = value;
             m_changed = true;
         }
     }

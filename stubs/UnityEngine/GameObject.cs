@@ -110,11 +110,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(string type)
-        {
-            return m_components.FirstOrDefault(c => !c.m_destroyed && c.GetType().Name == type);
-        }
-
         public Component[] GetComponents(Type type)
         {
             return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray();
@@ -266,19 +261,5 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return PlayerLoop.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 }

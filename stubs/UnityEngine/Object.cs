@@ -21,11 +21,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_instanceId;
-        }
-
         public override string ToString()
         {
             return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
@@ -86,12 +81,6 @@ namespace UnityEngine
         public static void DestroyObject(Object obj, float t)
         {
             Destroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-                PlayerLoop.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

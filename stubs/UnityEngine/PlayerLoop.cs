@@ -35,7 +35,6 @@ namespace UnityEngine
 
         internal static readonly HashSet<KeyCode> s_keysHeld = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> s_keysUp = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_pendingDown = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_pendingUp = new HashSet<KeyCode>();
 
@@ -44,9 +43,6 @@ namespace UnityEngine
 
         /// <summary>Exceptions thrown by scripts since the last reset.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
-
-        /// <summary>Where Debug output is echoed as it is logged; null keeps it quiet.</summary>
-        public static TextWriter LogWriter;
 
         /// <summary>The folder behind Application.persistentDataPath; PlayerPrefs.Save writes there.</summary>
         public static string DataPath;
@@ -60,8 +56,6 @@ namespace UnityEngine
 
         /// <summary>URLs passed to Application.OpenURL.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
-
-        public static int FrameCount { get { return s_frameCount; } }
 
         private class InvokeEntry
         {
@@ -83,9 +77,7 @@ namespace UnityEngine
             s_realtime += FrameStep;
 
             s_keysDown.Clear();
-            s_keysUp.Clear();
             s_keysDown.UnionWith(s_pendingDown);
-            s_keysUp.UnionWith(s_pendingUp);
             s_keysHeld.UnionWith(s_pendingDown);
             s_keysHeld.ExceptWith(s_pendingUp);
             s_pendingDown.Clear();
@@ -196,7 +188,6 @@ namespace UnityEngine
             s_suppressLifecycle = 0;
             s_keysHeld.Clear();
             s_keysDown.Clear();
-            s_keysUp.Clear();
             s_pendingDown.Clear();
             s_pendingUp.Clear();
             Log.Clear();
@@ -218,8 +209,6 @@ namespace UnityEngine
             if (Log.Count >= 20000)
                 Log.RemoveRange(0, 1000);
             Log.Add(line);
-            if (LogWriter != null)
-                LogWriter.WriteLine(line);
         }
 
         internal static void Report(Exception e)

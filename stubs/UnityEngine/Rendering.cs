@@ -1,16 +1,13 @@
 // Stand-in for the parts of Unity 4's rendering the game touches. Nothing is drawn here: cameras
 // map between world, viewport and screen coordinates; materials, textures, text and particles keep
 // the values the scripts set; gizmos draw nothing.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
 
         /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
         public static Camera main
@@ -22,16 +19,16 @@ namespace UnityEngine
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
-        private Vector2 HalfSize(float depth)
+        // Every camera here is orthographic: the view is the same size at any depth.
+        private Vector2 HalfSize
         {
-            float halfHeight = orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            return new Vector2(halfHeight * aspect, halfHeight);
+            get { return new Vector2(orthographicSize * aspect, orthographicSize); }
         }
 
         /// <summary>Viewport (0..1 across the view, z = distance in front of the camera) to world.</summary>
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            Vector2 half = HalfSize(position.z);
+            Vector2 half = HalfSize;
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z);
             return transform.position + transform.rotation * local;
         }
@@ -39,7 +36,7 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            Vector2 half = HalfSize(local.z);
+            Vector2 half = HalfSize;
             return new Vector3(local.x / (2f * half.x) + 0.5f, local.y / (2f * half.y) + 0.5f, local.z);
         }
 
@@ -72,70 +69,31 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        private static readonly Dictionary<string, float> s_globals = new Dictionary<string, float>();
-
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
         public static void SetGlobalFloat(string propertyName, float value)
         {
-            s_globals[propertyName] = value;
         }
     }
 
     public class Material : Object
     {
-        private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
-
-        public Shader shader;
-        public Color color = Color.white;
         public Texture mainTexture;
         public int renderQueue = 2000;
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            renderQueue = source.renderQueue;
-        }
-
-        public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { float v; return m_floats.TryGetValue(propertyName, out v) ? v : 0f; }
     }
 
     public class Renderer : Behaviour
     {
-        [SerializeField] private Material m_sharedMaterial;
-        private Material m_material;
+        [SerializeField] private Material m_material;
 
-        public Material sharedMaterial
-        {
-            get { return m_sharedMaterial; }
-            set { m_sharedMaterial = value; m_material = null; }
-        }
-
-        /// <summary>This renderer's own copy of its material, made on first use as in Unity.</summary>
+        /// <summary>This renderer's own material, made on first use as in Unity.</summary>
         public Material material
         {
             get
             {
                 if (m_material == null)
-                {
-                    m_material = m_sharedMaterial == null ? new Material((Shader)null) : new Material(m_sharedMaterial);
-                    m_sharedMaterial = m_material;
-                }
+                    m_material = new Material();
                 return m_material;
             }
-            set { m_sharedMaterial = m_material = value; }
+            set { m_material = value; }
         }
     }
 
@@ -159,11 +117,6 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true;
-    }
-
-    public class AudioClip : Object
-    {
-        public float length;
     }
 
     public static class Gizmos

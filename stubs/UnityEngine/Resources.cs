@@ -9,11 +9,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
-
     public static class Resources
     {
         private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
@@ -46,9 +41,8 @@ namespace UnityEngine
             return component;
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
+        public static void UnloadUnusedAssets()
         {
-            return new AsyncOperation();
         }
 
         public static void UnloadAsset(Object assetToUnload)

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return PlayerLoop.s_deltaTime; } }
         public static float unscaledDeltaTime { get { return PlayerLoop.FrameStep; } }
         public static float realtimeSinceStartup { get { return PlayerLoop.s_realtime; } }
-        public static float timeSinceLevelLoad { get { return PlayerLoop.s_time; } }
         public static int frameCount { get { return PlayerLoop.s_frameCount; } }
 
         public static float timeScale
@@ -52,16 +51,6 @@ namespace UnityEngine
             return min + (float)s_random.NextDouble() * (max - min);
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, Mathf.PI * 2f);
-                float radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
-        }
-
         /// <summary>A point on the sphere of radius 1, evenly spread.</summary>
         public static Vector3 onUnitSphere
         {
@@ -79,9 +68,6 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) { return PlayerLoop.s_keysHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return PlayerLoop.s_keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return PlayerLoop.s_keysUp.Contains(key); }
-        public static bool anyKeyDown { get { return PlayerLoop.s_keysDown.Count > 0; } }
-        public static int touchCount { get { return 0; } }
     }
 
     public enum KeyCode
@@ -100,7 +86,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
 
         public static void Log(object message) { PlayerLoop.Write("Log: " + message); }
         public static void Log(object message, Object context) { Log(message); }
@@ -108,7 +93,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { PlayerLoop.Write("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { PlayerLoop.Report(exception); }
 
         /// <summary>Pauses the editor in Unity; a built player, as here, goes on.</summary>
         public static void Break() { PlayerLoop.Write("Log: Debug.Break"); }
@@ -154,11 +138,8 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
-
-        public static string persistentDataPath { get { return PlayerLoop.DataPath ?? ""; } }
 
         public static string temporaryCachePath
         {
