@@ -30,6 +30,14 @@ public class Consumable : MonoBehaviour
         get { return CurrentCount > 0 && !m_instance; }
     }
 
+    /// <summary>
+    /// The effect of the catalogue's consumable of that name is running.
+    /// </summary>
+    public static bool IsRunning(string name)
+    {
+        return System.Array.Exists(ItemManager.Instance.consumables, c => c.name == name && c.m_instance);
+    }
+
     public float Cooldown
     {
         get { return duration > 0 ? Mathf.Clamp01(m_timeLeft / duration) : 0f; }

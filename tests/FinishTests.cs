@@ -1,6 +1,6 @@
 // The end of a run and what hangs on it: the second-chance offer and its mini shop, the finish-shop
-// offer, the high-score entry, the finish menu with its coin doubler and restarts, and the boost
-// buttons of a run.
+// offer, the high-score entry, the missions met in the run, the finish menu with its coin doubler
+// and restarts, and the boost buttons of a run.
 using UnityEngine;
 using Xunit;
 
@@ -159,6 +159,28 @@ public class FinishTests : Play
         Assert.Contains("Panel/Score: " + score, screen);
         Assert.Contains("Panel/SessionCoins: 3", screen);
         Assert.Contains("Panel/CoinTotal: 3", screen);
+    }
+
+    [Fact]
+    public void MissionsMetInARunAreTickedAfterItAndTheNextLaunchListsTheNextOnes()
+    {
+        GameState.SetInt("Consumable_CoinMagnet", 1);
+        StartRun();
+        Do("click GUIConsumable_CoinMagnet/Panel/Button", "wait 32");
+        Assert.True(SkiGameManager.Instance.CurrentDistance > 500);
+        SkiGameManager.Instance.OnPlayerHitByAvalanche(Player.Instance);
+        string screen = Do("wait 5.1", "click ContinueButton", "wait 0.5", "click HighScoreMenu/Panel/ContinueButton", "wait 0.5");
+        Assert.Contains("menu: AchievementSummaryMenu", screen);
+        Assert.Contains("Mission0/Tick: 已完成", screen);
+        Assert.DoesNotContain("Mission1/Tick", screen);
+        Assert.Contains("Mission2/Tick: 已完成", screen);
+        Assert.Contains("menu: FinishMenu", Do("click AchievementSummaryMenu/Panel/ContinueButton", "wait 0.5"));
+
+        Relaunch();
+        screen = Do("click ContinueButton", "wait 1", "click PlayButton", "wait 3.5");
+        Assert.Contains("MissionPopup/List/Mission1: 单次收集100枚金币", screen);
+        Assert.Contains("MissionPopup/List/Mission2: 单次得分5000", screen);
+        Assert.Contains("MissionPopup/List/Mission3: 单次滑行2000米", screen);
     }
 
     [Theory]
