@@ -364,7 +364,8 @@ public class PushMenu : Menu
 		}
     }
     /// <summary>
-    /// The success flag is not read; the route depends only on m_pushType.
+    /// The success flag is not read; the route depends only on m_pushType. After a run there is
+    /// none: OnClick has finished the run already.
     /// </summary>
     void OnResult(bool success)
     {
@@ -372,9 +373,6 @@ public class PushMenu : Menu
     	{
     		case PushType.buyMap:
     			MenuManager.Instance.Push(MenuManager.Instance.GetMainMenu());
-    			break;
-    		case PushType.finishShop:
-    			SkiGameManager.Instance.Finish();
     			break;
     		case PushType.first:
     			MenuManager.Instance.Push(MenuManager.Instance.GetMainMenu());

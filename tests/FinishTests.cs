@@ -88,6 +88,9 @@ public class FinishTests : Play
         screen = Do("click ButtonOK", "wait 0.5");
         Assert.Equal(paid, offered.Unlocked);
         Assert.Contains("menu: HighScoreMenu", screen);
+        // The run finished once: one entry, its distance counted once.
+        Assert.Equal(1, PlayerPrefs.GetInt("HighScore_high_scores_Count"));
+        Assert.Equal(Mathf.RoundToInt(SkiGameManager.Instance.CurrentDistance), GameState.GetSummedInt("TotalDistance"));
     }
 
     [Theory]
