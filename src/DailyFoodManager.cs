@@ -3,7 +3,8 @@ using System;
 
 /// <summary>
 /// The daily food challenge: one dish a day, and a row of rewards earned on consecutive days, the
-/// last being the jackpot. A day counts once its key (TodayKey) is in GameState.
+/// last being the jackpot. A day counts once its key (TodayKey) is in GameState. In a run, the dish's
+/// ingredients not yet found lie on the slope ahead, one every ingredientSpacing.
 /// </summary>
 public class DailyFoodManager : MonoBehaviour
 {
@@ -14,6 +15,7 @@ public class DailyFoodManager : MonoBehaviour
 
     public Food[] foods;        // one a day, in turn
     public Item[] items;        // the reward of each consecutive day
+    public float ingredientSpacing = 50.0f;
 
     private Food m_currentFood;
     private int m_currentDay = -1;
@@ -77,7 +79,8 @@ public class DailyFoodManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks today's dish; on a new day its ingredients start uncollected.
+    /// Picks today's dish; on a new day its ingredients start uncollected. As a run spawns, the
+    /// ones not found yet are queued on the slope, unless today is already won.
     /// </summary>
     public void RefreshCurrentFood()
     {
@@ -96,6 +99,52 @@ public class DailyFoodManager : MonoBehaviour
             {
                 slot.collected = false;
             }
+        }
+
+        if (SkiGameManager.Instance.CurrentState != SkiGameManager.State.Spawning || GameState.HasKey(TodayKey))
+            return;
+
+        float distance = 0;
+        foreach (Food.IngredientSlot slot in m_currentFood.Slots)
+        {
+            if (!slot.collected)
+            {
+                distance += ingredientSpacing;
+                SpawnManager.ForegroundInstance.QueueSpawn(slot.ingredient.GetComponent<SpawnParams>(), SpawnManager.SpawnFlags.None, distance);
+            }
+        }
+    }
+
+    /// <summary>
+    /// An ingredient (a copy of one the dish names, known by its icon) was found in a run. Finding
+    /// the last one of today's dish completes today's challenge and gives today's reward.
+    /// </summary>
+    public void CollectIngredient(Ingredient ingredient)
+    {
+        if (m_currentFood == null || GameState.HasKey(TodayKey))
+            return;
+
+        bool complete = true;
+        bool found = false;
+        foreach (Food.IngredientSlot slot in m_currentFood.Slots)
+        {
+            if (!found && !slot.collected && slot.ingredient.icon == ingredient.icon)
+            {
+                slot.collected = true;
+                found = true;
+            }
+            complete &= slot.collected;
+        }
+
+        if (found && complete)
+        {
+            int dayCounter = DayCounter;
+            GameState.SetInt(dayCounterKey, dayCounter);
+            GameState.SetInt(lastDayKey, Today);
+            GameState.SetString(TodayKey, "done");
+            if (items.Length > 0)
+                items[dayCounter].Activate();
+            GameState.Save();
         }
     }
 }

@@ -309,8 +309,8 @@ public static partial class Scene
         dailyFoodManager.items = rewards;
     }
 
-    /// <summary>An ingredient and the icon the daily challenge shows for it: its name, and a mark
-    /// once found.</summary>
+    /// <summary>An ingredient, put on the slope in a run, and the icon the daily challenge shows
+    /// for it: its name, and a mark once found.</summary>
     private static Ingredient CatalogueIngredient(string name)
     {
         Ingredient ingredient = Prefab<Ingredient>("Ingredient_" + name);
@@ -318,6 +318,12 @@ public static partial class Scene
         LocalizedLabel("Name", icon.transform, "INGREDIENT_" + name.ToUpperInvariant());
         Set(icon, "m_foundMark", LocalizedLabel("Found", icon.transform, "GUI_INGREDIENT_FOUND").gameObject);
         ingredient.icon = icon;
+        // On the slope: a pickup reaching high over the snow, so a skier in a low jump still takes it.
+        ingredient.gameObject.AddComponent<SpawnParams>().matchSlopeRotation = false;
+        BoxCollider pickup = ingredient.gameObject.AddComponent<BoxCollider>();
+        pickup.isTrigger = true;
+        pickup.size = new Vector3(2, 16, 1);
+        pickup.center = new Vector3(0, 7, 0);
         return ingredient;
     }
 

@@ -206,20 +206,35 @@ public class ChoiceTests : Play
     }
 
     [Fact]
-    public void TheDailyChallengeShowsTodaysFoodAndTheRewardRow()
+    public void TheDailyChallengesIngredientsFoundInARunWinTheDay()
     {
         Title();
         string screen = Do("click DailyChallengeButton", "wait 1");
         Food food = DailyFoodManager.Instance.CurrentFood;
         Assert.Contains("Instructions: " + string.Format(Localise("GUI_DAILY_CHALLENGE_INSTRUCTIONS"), Localise(food.displayName)), screen);
-        Assert.Equal(food.Slots.Length, screen.Split('\n').Count(l => l.Contains("/Ingredients/")));
+        Assert.Equal(food.Slots.Length, screen.Split('\n').Count(l => l.Contains("/Name: ") && l.Contains("/Ingredients/")));
         Assert.Equal("1", Marked("Next"));
         Assert.Equal("", Marked("Won"));
         Assert.DoesNotContain("Countdown", screen);
+
+        // The first lies ahead of the skier; touched, it is marked found.
+        Do("key Escape", "wait 1", "click PlayButton", "wait 9", "click PauseButton", "wait 1", "click PauseMenu/Panel/HomeButton", "wait 3");
+        screen = Do("click DailyChallengeButton", "wait 1");
+        Assert.Equal(1, screen.Split('\n').Count(l => l.Contains("/Found: ")));
+        Assert.Contains("coins: 0 ", screen);
+
+        // A run finds the rest, which wins the day and gives its reward.
+        Do("key Escape", "wait 1", "click PlayButton", "wait 18", "click PauseButton", "wait 1", "click PauseMenu/Panel/HomeButton", "wait 3");
+        screen = Do("click DailyChallengeButton", "wait 1");
+        Assert.Matches(@"Countdown: \d\d:\d\d:\d\d", screen);
+        Assert.DoesNotContain("Instructions", screen);
+        Assert.Contains("coins: 500 ", screen);
+        Assert.Equal("2", Marked("Next"));
+        Assert.Equal("1", Marked("Won"));
     }
 
     [Fact]
-    public void DaysInARowMarkTheRowAndADoneDayShowsTheCountdown()
+    public void DaysInARowMarkTheRow()
     {
         GameState.SetInt("DailyFoodLastDay", Today() - 1);
         GameState.SetInt("DailyFoodDayCounter", 1);
@@ -227,14 +242,5 @@ public class ChoiceTests : Play
         Do("click DailyChallengeButton", "wait 1");
         Assert.Equal("3", Marked("Next"));
         Assert.Equal("1,2", Marked("Won"));
-        // Today's food done: the countdown to the next, and tomorrow's reward is next.
-        GameState.SetInt("DailyFoodLastDay", Today());
-        GameState.SetInt("DailyFoodDayCounter", 2);
-        GameState.SetString(DailyFoodManager.Instance.TodayKey, "done");
-        string screen = Do("key Escape", "wait 1", "click DailyChallengeButton", "wait 1");
-        Assert.Matches(@"Countdown: \d\d:\d\d:\d\d", screen);
-        Assert.DoesNotContain("Instructions", screen);
-        Assert.Equal("4", Marked("Next"));
-        Assert.Equal("1,2,3", Marked("Won"));
     }
 }

@@ -149,9 +149,9 @@ public class RunTests : Play
         float speed = Player.Instance.Collider.velocity.magnitude;
         SkiTo(195f);    // so does the snowball at 180
         Assert.True(Player.Instance.Collider.velocity.magnitude < speed / 2);
-        Assert.Equal(0, Number(Do("show"), "coins"));
+        int coins = Number(Do("show"), "coins");
         SkiTo(250f);    // the treasure pool at 240 pays coins
-        Assert.True(Number(Do("show"), "coins") > 0);
+        Assert.True(Number(Do("show"), "coins") > coins);
     }
 
     [Fact]
