@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The human skier. Lift input jumps from the ground and flaps in the air; water and snowballs
 /// freeze it for a while, hazards slow it, a treasure pool can set it alight for a burst of speed.
+/// A running Super Blue Boost holds it at that burst's speed, a running rocket at rocketSpeed.
 /// Player.Instance is the one the human controls (set by PlayerManager).
 /// </summary>
 public class Player : Skier
@@ -24,6 +25,7 @@ public class Player : Skier
     public float frozenMaxSpeed = 3.0f;
     public float igniteDuration = 3.0f;
     public float ignitedSpeedFactor = 1.5f;
+    public float rocketSpeed = 40.0f;
 
     public string upgradeId;
     public string[] bundles;
@@ -46,12 +48,25 @@ public class Player : Skier
     public bool HasUpgradeBar { get { return hasUpgradeBar; } }
     private bool Frozen { get { return m_freezeTimer > 0; } }
 
+    // The speed a running rocket or Super Blue Boost holds the player at, or 0.
+    private float BoostSpeed
+    {
+        get
+        {
+            if (Consumable.IsRunning("StartingSkierOverride_Rocket"))
+                return rocketSpeed;
+            return Consumable.IsRunning("Booster_SuperBlueBoost") ? maxSpeed * ignitedSpeedFactor : 0;
+        }
+    }
+
     protected override float MaxSpeed
     {
         get
         {
             if (Frozen)
                 return frozenMaxSpeed;
+            if (BoostSpeed > 0)
+                return BoostSpeed;
             return m_igniteTimer > 0 ? maxSpeed * ignitedSpeedFactor : maxSpeed;
         }
     }
@@ -127,6 +142,8 @@ public class Player : Skier
         if (!Frozen)
         {
             Vector3 velocity = Collider.velocity;
+            if (BoostSpeed > 0)
+                velocity.x = Mathf.Max(velocity.x, BoostSpeed);
             if (pressed && Grounded)
             {
                 velocity.y = Mathf.Max(velocity.y, 0) + jumpSpeed;

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Scores the player's air time. Each landing after at least minAirTime in the air is a stunt:
 /// the combo grows by one and the stunt scores airPoints times the combo (bursting the combo
-/// star). Staying on the ground for comboTimeout seconds ends the combo (0 is no combo).
+/// star). Staying on the ground for comboTimeout seconds ends the combo (0 is no combo). While the
+/// combo multiplier boost runs, the combo counts boostedComboFactor times, and at least that.
 /// </summary>
 public class StuntManager : MonoBehaviour
 {
@@ -14,12 +15,16 @@ public class StuntManager : MonoBehaviour
     public string airStyleDescription = "STYLE_AIR";
     public float comboTimeout = 2.0f;
     public FXComboStarBreakOut comboStarBurst;
+    public int boostedComboFactor = 2;
 
     private int m_combo;
     private float m_airTime;
     private float m_groundTime;
 
-    public int Combo { get { return m_combo; } }
+    public int Combo
+    {
+        get { return Consumable.IsRunning("ComboIncreaseMultiplier") ? Mathf.Max(1, m_combo) * boostedComboFactor : m_combo; }
+    }
 
     void Awake()
     {
@@ -49,7 +54,7 @@ public class StuntManager : MonoBehaviour
         if (m_airTime >= minAirTime)
         {
             m_combo++;
-            SkiGameManager.Instance.AddScore(airPoints, m_combo, airStyleDescription);
+            SkiGameManager.Instance.AddScore(airPoints, Combo, airStyleDescription);
             if (comboStarBurst)
                 comboStarBurst.BreakOut();
         }

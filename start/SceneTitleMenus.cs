@@ -89,6 +89,10 @@ public static partial class Scene
                 Find<GUIConsumable>("GUIConsumable_CoinMagnet").consumable = consumable;
             else if (consumable.name == "Booster_SuperBlueBoost")
                 Find<GUIConsumable>("GUIConsumable_Booster").consumable = consumable;
+            else if (consumable.name == "ComboIncreaseMultiplier")
+                Find<GUIConsumable>("GUIConsumable_ComboMultiplier").consumable = consumable;
+            else if (consumable.name == "StartingSkierOverride_Rocket")
+                Find<GUIConsumable>("GUIConsumable_Rocket").consumable = consumable;
         }
 
         // Each offer body shows its item's name and description.
@@ -191,6 +195,8 @@ public static partial class Scene
         Transform anchor = Node("BottomLeftAnchor", hud).transform;
         TitleConsumable("GUIConsumable_CoinMagnet", anchor, "CoinMagnet");
         TitleConsumable("GUIConsumable_Booster", anchor, "Booster");
+        TitleConsumable("GUIConsumable_ComboMultiplier", anchor, "ComboMultiplier");
+        TitleConsumable("GUIConsumable_Rocket", anchor, "Rocket");
 
         Transition popup = Add<Transition>("MissionPopup", hud);
         Set(popup, "m_autoShow", false);

@@ -268,6 +268,35 @@ public class FinishTests : Play
     }
 
     [Theory]
+    [InlineData("Booster_SuperBlueBoost", "GUIConsumable_Booster")]
+    [InlineData("StartingSkierOverride_Rocket", "GUIConsumable_Rocket")]
+    [InlineData("ComboIncreaseMultiplier", "GUIConsumable_ComboMultiplier")]
+    public void EachBoostHasItsEffectWhileItRuns(string consumable, string button)
+    {
+        StartRun();
+        Do("wait 3");
+        float plainDistance = SkiGameManager.Instance.CurrentDistance;
+        float plainBonus = SkiGameManager.Instance.CurrentScore - plainDistance;
+
+        // The same run again, from a fresh start, with the boost used as it starts.
+        Host.Boot(null, 1);
+        GameState.SetInt("Consumable_" + consumable, 1);
+        StartRun();
+        Do("click " + button + "/Panel/Button", "wait 3");
+        float distance = SkiGameManager.Instance.CurrentDistance;
+        float bonus = SkiGameManager.Instance.CurrentScore - distance;
+        if (consumable == "ComboIncreaseMultiplier")
+        {
+            Assert.InRange(distance, plainDistance - 3, plainDistance + 3);
+            Assert.True(bonus > plainBonus + 20, bonus + " against " + plainBonus);
+        }
+        else
+        {
+            Assert.True(distance > plainDistance + 20, distance + " against " + plainDistance);
+        }
+    }
+
+    [Theory]
     [InlineData("ButtonCancel")]
     [InlineData("ButtonOK")]
     public void TooFewCoinsForBoostersOfferACoinPack(string answer)
