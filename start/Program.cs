@@ -1,7 +1,7 @@
 // The start: does the host's part of Unity's player for this game. It loads the saved PlayerPrefs
 // from the data folder, builds the scene (Scene.cs), runs frames and reads typed commands on
-// standard input, one a line (see Host.cs and README.md). A script's exception is printed and the
-// game goes on, as in Unity.
+// standard input, one a line (see Host.cs and README.md). After each command it prints what the game
+// logged (`log:`) and any script's exception (`error:`), and the game goes on, as in Unity.
 using System;
 using System.IO;
 using UnityEngine;
@@ -29,8 +29,13 @@ public static class Program
         return 0;
     }
 
+    /// <summary>What the game logged (as a player writes its log) and the scripts' exceptions,
+    /// since the last command.</summary>
     private static void PrintErrors()
     {
+        foreach (string line in PlayerLoop.Log)
+            Console.WriteLine("log: " + line);
+        PlayerLoop.Log.Clear();
         foreach (Exception e in PlayerLoop.Errors)
             Console.WriteLine("error: " + e);
         PlayerLoop.Errors.Clear();

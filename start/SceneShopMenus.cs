@@ -137,14 +137,26 @@ public static partial class Scene
         return shop;
     }
 
-    /// <summary>An entry of a shop list: name, icon, price tag, upgrade notches, token count,
-    /// lock and equipped marks; its button centres it in the list.</summary>
+    /// <summary>An entry of a shop list, drawn by its parts; its button centres it in the
+    /// list.</summary>
     private static ShopItem ShopItemPrefab()
     {
         ShopItem item = Prefab<ShopItem>("ShopItem");
-        Transform t = item.transform;
         item.gameObject.AddComponent<BoxCollider>();
         item.gameObject.AddComponent<UIButton>();
+        ShopItemParts(item);
+
+        // The centred entry grows, the one it replaces shrinks back.
+        Set(item, "m_growTween", ShopScaleTween(item.gameObject, Vector3.one, Vector3.one * 1.2f));
+        Set(item, "m_shrinkTween", ShopScaleTween(item.gameObject, Vector3.one * 1.2f, Vector3.one));
+        return item;
+    }
+
+    /// <summary>The parts ShopItem draws an item with: name, icon, price tag, upgrade notches,
+    /// token count, lock and equipped marks.</summary>
+    private static void ShopItemParts(ShopItem item)
+    {
+        Transform t = item.transform;
         Set(item, "m_woodPanel", Add<UISprite>("WoodPanel", t));
         Set(item, "m_smallImage", Add<UITexture>("Icon", t));
         Set(item, "m_name", Label("Name", t, ""));
@@ -169,11 +181,6 @@ public static partial class Scene
 
         Set(item, "m_selectSprite", Add<UISprite>("Equipped", t));
         Set(item, "m_LockSprite", Add<UISprite>("Lock", t));
-
-        // The centred entry grows, the one it replaces shrinks back.
-        Set(item, "m_growTween", ShopScaleTween(item.gameObject, Vector3.one, Vector3.one * 1.2f));
-        Set(item, "m_shrinkTween", ShopScaleTween(item.gameObject, Vector3.one * 1.2f, Vector3.one));
-        return item;
     }
 
     private static ShopItemList ShopList(string name, Transform parent, ShopItem itemPrefab, ShopMenu shop)

@@ -72,6 +72,11 @@ public static partial class Scene
         MainMenu mainMenu = Find<MainMenu>("MainMenu");
         Set(mainMenu, "startingSkierMenu", Find<StartingSkierMenu>("StartingSkierMenu"));
         Set(mainMenu, "startingSlopeMenu", Find<StartingSlopeMenu>("StartingSlopeMenu"));
+        // The pickers keep the title's Skier and Slope buttons shown: a second tap closes a picker,
+        // the other button switches to the other picker.
+        Transition[] pickerButtons = { Find<Transition>("PickerButtons") };
+        foreach (Menu menu in new Menu[] { mainMenu, Find<StartingSkierMenu>("StartingSkierMenu"), Find<StartingSlopeMenu>("StartingSlopeMenu") })
+            Set(menu, "m_externalTransitions", pickerButtons);
         Set(Find<MenuButton>("ShopButton"), "m_menu", shopMenu);
         Set(Find<MenuButton>("MysteryBoxButton"), "m_menu", Find<MysteryChestMenu>("MysteryChestMenu"));
         MenuPopToAndPushButton dailyChallenge = Find<MenuPopToAndPushButton>("DailyChallengeButton");
@@ -127,12 +132,13 @@ public static partial class Scene
         shop.gameObject.AddComponent<UIButton>();
         DailyHint shopHint = TitleHint(shop.transform, DailyHint.DailyHintPosition.DailyHint_Shop, "upgrade", "singleuse", "missionskip", "costume");
 
-        UIButton skier = TitleButton("SkierButton", panel, menu, "ToggleChangeSkierMenu", "GUI_RIDE");
+        Transform pickers = Add<Transition>("PickerButtons", MenuRoot).transform;
+        UIButton skier = TitleButton("SkierButton", pickers, menu, "ToggleChangeSkierMenu", "GUI_RIDE");
         Set(menu, "selectedSkierIcon", Add<UITexture>("SkierIcon", skier.transform));
         Set(menu, "selectedCharacterIcon", Add<UITexture>("CharacterIcon", skier.transform));
         DailyHint skierHint = TitleHint(skier.transform, DailyHint.DailyHintPosition.DailyHint_Starter, "starting_skier", "character");
 
-        UIButton slope = TitleButton("SlopeButton", panel, menu, "ToggleChangeSlopeMenu", "GUI_SLOPE");
+        UIButton slope = TitleButton("SlopeButton", pickers, menu, "ToggleChangeSlopeMenu", "GUI_SLOPE");
         Set(menu, "selectedSlopeIcon", Add<UITexture>("SlopeIcon", slope.transform));
         DailyHint slopeHint = TitleHint(slope.transform, DailyHint.DailyHintPosition.DailyHint_Slope, "slope");
         Set(menu, "m_hints", new[] { shopHint, skierHint, slopeHint });
@@ -299,7 +305,7 @@ public static partial class Scene
         MiniShopItem itemPrefab = Prefab<MiniShopItem>("MiniShopItem");
         itemPrefab.gameObject.AddComponent<BoxCollider>();
         itemPrefab.gameObject.AddComponent<UIButton>();
-        TitleShopItemParts(itemPrefab);
+        ShopItemParts(itemPrefab);
         Set(itemPrefab, "m_description", Label("Description", itemPrefab.transform, ""));
 
         ShopItemList list = Add<ShopItemList>("List", panel.transform);
@@ -416,7 +422,7 @@ public static partial class Scene
         Transform dialog = menu.coinDoublerDialogTransition.transform;
         LocalizedLabel("Text", dialog, "GUI_COIN_DOUBLER_DESC");
         menu.shopItem = Add<ShopItem>("ShopItem", dialog);
-        TitleShopItemParts(menu.shopItem);
+        ShopItemParts(menu.shopItem);
         TitleButton("BuyButton", dialog, menu, "OpenCoinDoubleStore", "ITEM_BUY");
         menu.backButtonTransition = Add<Transition>("DialogBack", menu.transform);
         Set(menu.backButtonTransition, "m_autoShow", false);
@@ -516,27 +522,6 @@ public static partial class Scene
         Set(counter, "m_currency", Currency.Coin);
         Set(counter, "m_useProfileCurrency", useProfileCurrency);
         return counter;
-    }
-
-    /// <summary>The parts ShopItem draws an item with: name, price tag, icon, tokens, marks.</summary>
-    private static void TitleShopItemParts(ShopItem item)
-    {
-        Transform t = item.transform;
-        Set(item, "m_name", Label("Name", t, ""));
-        Set(item, "m_woodPanel", Add<UISprite>("WoodPanel", t));
-        Set(item, "m_smallImage", Add<UITexture>("Icon", t));
-        GameObject tag = Node("Tag", t);
-        Set(item, "m_tag", tag);
-        Set(item, "m_price", Label("Price", tag.transform, ""));
-        Set(item, "m_currency", Add<UISprite>("Currency", tag.transform));
-        Set(item, "m_discount", Label("Discount", t, ""));
-        Set(item, "m_upgradeBar", Node("UpgradeBar", t));
-        GameObject tokens = Node("Tokens", t);
-        Set(item, "m_tokenDisplay", tokens);
-        Set(item, "m_tokenSprite", Add<UISprite>("TokenSprite", tokens.transform));
-        Set(item, "m_tokenCounter", Label("TokenCounter", tokens.transform, ""));
-        Set(item, "m_selectSprite", Add<UISprite>("Selected", t));
-        Set(item, "m_LockSprite", Add<UISprite>("Lock", t));
     }
 
     /// <summary>LinkButton's links (its StoreLink class is protected): one for this build's

@@ -1,6 +1,7 @@
 // Jobs 16-18 of issue 8: the settings (sound toggles, language, about text, version), the social
 // buttons and local high scores, and the other buttons: rate, more games, exit, menu navigation,
 // back, home and restart, the mission pop-up's close and the title's map gift.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -120,6 +121,8 @@ public class ButtonTests : Play
         Do("click HighScoreMenu/Panel/ContinueButton", "wait 2", "click SkiAgainButton", "wait 4");
         screen = EndRun();
         Assert.Contains("menu: FinishMenu", screen);
+        // Kept best first, the run's own last.
+        Assert.Equal(new long[] { 300000, 200000, 100000 }, GameState.GetHighScoreEntries("high_scores").Take(3).Select(e => e.score));
         Assert.Equal(4, GameState.GetHighScoreEntries("high_scores").Count);
     }
 

@@ -42,6 +42,9 @@ public class ChoiceTests : Play
         screen = Do("click StartingSkier_Default", "wait 1", "click StartingSkier_IceBull", "wait 1");
         Assert.DoesNotContain("dialog:", screen);
         Assert.Contains("gems: 10", screen);
+        // A second tap on the title's Skier button closes the picker; Slope switches pickers.
+        Assert.Contains("menu: MainMenu", Do("click SkierButton", "wait 1"));
+        Assert.Contains("menu: StartingSlopeMenu", Do("click SkierButton", "wait 1", "click SlopeButton", "wait 1"));
         Relaunch();
         Assert.Equal("StartingSkier_IceBull", CurrentItem("starting_skier"));
         Assert.Equal(10, GameState.GetCurrencyCount(Currency.Gem));

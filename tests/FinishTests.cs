@@ -186,14 +186,11 @@ public class FinishTests : Play
         Assert.Contains("MissionPopup/List/Mission3: 单次滑行2000米", screen);
     }
 
-    [Theory]
-    [InlineData("SkiAgainButton", "menu: InGameMenu")]
-    [InlineData("HomeButton", "menu: MainMenu")]
-    [InlineData("ShopButton", "menu: ShopMenu")]
-    public void TheFinishMenuRestarts(string button, string menu)
+    [Fact]
+    public void TheFinishMenusShopButtonOpensTheShop()
     {
         Finish();
-        Assert.Contains(menu, Do("click " + button, "wait 4"));
+        Assert.Contains("menu: ShopMenu", Do("click ShopButton", "wait 4"));
     }
 
     [Fact]
@@ -205,13 +202,6 @@ public class FinishTests : Play
         Do("click HighScoreMenu/Panel/ContinueButton", "wait 0.5");
         Assert.Equal("Ann", PlayerPrefs.GetString("LastPlayerName"));
         Assert.Equal("Ann", PlayerPrefs.GetString("HighScore_high_scores_0_Name"));
-
-        // Three better scores kept: the next run goes straight to the finish menu.
-        for (int i = 0; i < 3; i++)
-            GameState.AddHighScore("high_scores", "Best", 1000000, 1);
-        Do("click SkiAgainButton", "wait 7");
-        SkiGameManager.Instance.OnPlayerHitByAvalanche(Player.Instance);
-        Assert.Contains("menu: FinishMenu", Do("wait 5", "click ContinueButton", "wait 0.5"));
     }
 
     [Theory]

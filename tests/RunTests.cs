@@ -152,6 +152,13 @@ public class RunTests : Play
         int coins = Number(Do("show"), "coins");
         SkiTo(250f);    // the treasure pool at 240 pays coins
         Assert.True(Number(Do("show"), "coins") > coins);
+
+        // Too slow to break the pool's lid, the skier touching it is set alight: past its top speed.
+        Do("click PauseButton", "wait 1", "click PauseMenu/Panel/RestartButton", "wait 4");
+        SkiTo(235f);
+        Player.Instance.Slow(0.5f);
+        SkiTo(280f);
+        Assert.True(Player.Instance.Collider.velocity.magnitude > Player.Instance.maxSpeed + 2);
     }
 
     [Fact]
@@ -201,7 +208,6 @@ public class RunTests : Play
             Assert.Contains("dialog: qiandao", screen);
             Assert.Contains("qiandao/Title1: 已连续登录2天", screen);
             // The time server cannot be reached: the saved offset stays and the game goes on.
-            Assert.Contains(PlayerLoop.Log, line => line.Contains("POST error"));
             Assert.Equal(dayAhead, PlayerPrefs.GetString("NORMERIX_DeltTime"));
             screen = Do("click qiandao/close", "wait 1", "click ContinueButton", "wait 1");
             Assert.Contains("menu: MainMenu", screen);

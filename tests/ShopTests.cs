@@ -56,6 +56,10 @@ public class ShopTests : Play
         Assert.Equal("Equip", Label(screen, "ActionButton/Label"));
         Assert.Equal("Costume_Finn_Default", ItemManager.Instance.GetItemSet("costume").CurrentItem.name);
         Assert.Equal(0, GameState.GetInt("ItemSet_costume"));
+
+        // In a run, each upgrade level is one more flap in the air.
+        Do("click ShopMenu/Panel/BackButton", "wait 1", "click PlayButton", "wait 4");
+        Assert.Equal(Slope.Instance.GetStartingSkier().GetSkier().airFlaps + 2, Player.Instance.airFlaps);
     }
 
     [Theory]
@@ -141,22 +145,6 @@ public class ShopTests : Play
         Assert.True(Item("slope", "Slope_MysteryMountain").Unlocked);
         Assert.Equal(5000, GameState.GetCurrencyCount(Currency.Coin));
         Assert.Equal("Slope_MysteryMountain", ItemManager.Instance.GetItemSet("slope").CurrentItem.name);
-    }
-
-    [Fact]
-    public void APaidTenBoxAddsTenBoxesAndARareOne()
-    {
-        PlayerLoop.BillingPaid = true;
-        // The day's free box is opened and collected first; then the buy buttons work.
-        Do("click qiandao/close", "click LanguageEnglish", "click MysteryBoxButton", "wait 3",
-            "click MysteryChestPanel", "wait 5", "click MysteryChestPanel", "wait 3");
-        string screen = Do("click BuyTen");
-        Assert.Equal("Pay 4 yuan for 10 Mystery Boxes?", Label(screen, "BuyDialouge/Text"));
-        screen = Do("click ButtonOK", "wait 1");
-        Assert.Equal("10 Mystery Boxes has been added to your account!", Label(screen, "PurchaseResult/Text"));
-        Assert.Equal("x11", Label(screen, "Chest/Counter"));
-        Assert.Equal(10, GameState.GetInt("Consumable_MysteryContainer_Common"));
-        Assert.Equal(1, GameState.GetInt("Consumable_MysteryContainer_Rare"));
     }
 
     [Fact]

@@ -81,11 +81,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null)
-                        AddComponent(t);
-                }
+                if (GetComponent(require.m_Type0) == null)
+                    AddComponent(require.m_Type0);
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.m_gameObject = this;
@@ -113,11 +110,6 @@ namespace UnityEngine
         public Component[] GetComponents(Type type)
         {
             return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_components.Where(c => !c.m_destroyed && c is T).Cast<T>().ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -174,40 +166,10 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!PlayerLoop.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
         }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -229,11 +191,7 @@ namespace UnityEngine
 
         // Unity 4's shortcut properties.
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
         /// <summary>The first active GameObject with this name; a name with '/' is a path of parent
         /// names ending in the object's own (a leading '/' anchors it at a root).</summary>

@@ -87,7 +87,7 @@ namespace UnityEngine
     public static class Debug
     {
 
-        public static void Log(object message) { PlayerLoop.Write("Log: " + message); }
+        public static void Log(object message) { PlayerLoop.Write("" + message); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { PlayerLoop.Write("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
@@ -95,7 +95,7 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
 
         /// <summary>Pauses the editor in Unity; a built player, as here, goes on.</summary>
-        public static void Break() { PlayerLoop.Write("Log: Debug.Break"); }
+        public static void Break() { PlayerLoop.Write("Debug.Break"); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -30,7 +30,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
 
         /// <summary>There are no images to decode here: an empty texture.</summary>
