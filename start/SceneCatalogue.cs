@@ -241,14 +241,14 @@ public static partial class Scene
     private static void BuildMissionsAndLevels()
     {
         AchievementManager achievementManager = Managers.Find("AchievementManager").GetComponent<AchievementManager>();
-        // Id, locale key, the goal in one run and its target (a consumable's name for a use).
+        // Id, locale key, the goal in one run, its target and the consumable a use goal names.
         object[,] missions =
         {
-            { "Mission_Ski500", "MISSION_SKI_500", Achievement.Goal.Distance, 500f },
-            { "Mission_Coins100", "MISSION_COINS_100", Achievement.Goal.Coins, 100f },
-            { "Mission_UseCoinMagnet", "MISSION_USE_COINMAGNET", Achievement.Goal.UseConsumable, "CoinMagnet" },
-            { "Mission_Score5000", "MISSION_SCORE_5000", Achievement.Goal.Score, 5000f },
-            { "Mission_Ski2000", "MISSION_SKI_2000", Achievement.Goal.Distance, 2000f },
+            { "Mission_Ski500", "MISSION_SKI_500", Achievement.Goal.Distance, 500f, null },
+            { "Mission_Coins100", "MISSION_COINS_100", Achievement.Goal.Coins, 100f, null },
+            { "Mission_UseCoinMagnet", "MISSION_USE_COINMAGNET", Achievement.Goal.UseConsumable, 0f, "CoinMagnet" },
+            { "Mission_Score5000", "MISSION_SCORE_5000", Achievement.Goal.Score, 5000f, null },
+            { "Mission_Ski2000", "MISSION_SKI_2000", Achievement.Goal.Distance, 2000f, null },
         };
         Achievement[] achievements = new Achievement[missions.GetLength(0)];
         for (int i = 0; i < achievements.Length; i++)
@@ -256,10 +256,8 @@ public static partial class Scene
             achievements[i] = Add<Achievement>((string)missions[i, 0], achievementManager.transform);
             achievements[i].description = (string)missions[i, 1];
             achievements[i].goal = (Achievement.Goal)missions[i, 2];
-            if (missions[i, 3] is string)
-                achievements[i].consumable = (string)missions[i, 3];
-            else
-                achievements[i].target = (float)missions[i, 3];
+            achievements[i].target = (float)missions[i, 3];
+            achievements[i].consumable = (string)missions[i, 4];
         }
         achievementManager.achievements = achievements;
 
