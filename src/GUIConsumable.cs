@@ -46,6 +46,7 @@ public class GUIConsumable : MonoBehaviour
 	{
 		if(state == activeGameState)
 		{
+			UpdateCountText();
 			if(!transition.AutoShow)
 				transition.SetAutoShow();
 			canClick = true;

@@ -57,9 +57,10 @@ public class ShopTests : Play
         Assert.Equal("Costume_Finn_Default", ItemManager.Instance.GetItemSet("costume").CurrentItem.name);
         Assert.Equal(0, GameState.GetInt("ItemSet_costume"));
 
-        // In a run, each upgrade level is one more flap in the air.
-        Do("click ShopMenu/Panel/BackButton", "wait 1", "click PlayButton", "wait 4");
+        // In a run, each upgrade level is one more flap in the air, and the HUD counts the magnets.
+        screen = Do("click ShopMenu/Panel/BackButton", "wait 1", "click PlayButton", "wait 4");
         Assert.Equal(Slope.Instance.GetStartingSkier().GetSkier().airFlaps + 2, Player.Instance.airFlaps);
+        Assert.Equal("2", Label(screen, "GUIConsumable_CoinMagnet/Panel/Count"));
     }
 
     [Theory]
