@@ -67,9 +67,8 @@ public class LocaleManager : MonoBehaviour
 			Instance = this;
 			// Early language load to make it available as soon as possible
     			String lang = GetLanguageCode();
-		// The Chinese locale is always loaded here regardless of lang; lang only appears in the
-		// warning.
-		locale = Resources.Load("LOC/SD/" + "zh_android", typeof(Locale)) as Locale;
+		// The saved or detected language loads; one without a table falls back to English.
+		locale = Resources.Load("LOC/SD/" + lang, typeof(Locale)) as Locale;
 			if(locale == null)
 			{
 				Debug.LogWarning("Unable to load locale " + "LOC/SD" + lang);

@@ -552,6 +552,9 @@ public class NTP : MonoBehaviour {
 
 	void OnSuccessNew(string data)
 	{
+		// A reply without the timestamp, such as an error reply, leaves the time unsynchronised.
+		if (!data.Contains("\"timestamp\":\""))
+			return;
 		isSynchronized = true;
 		lastSeverTime = GetDateTimeWithString(data);
 		severTimeStr = GetNoralStirngWithTime (lastSeverTime);
@@ -589,7 +592,7 @@ public class LeaderboardScore : IComparable
             return -1; 
         else 
         { 
-            int nameCmp = s.name.CompareTo(name); 
+            int nameCmp = string.Compare(s.name, name); 
 			
             if (nameCmp != 0) 
                 return nameCmp; 

@@ -109,10 +109,10 @@ public class SleepingTrigger : MonoBehaviour
                 if (diff.sqrMagnitude < m_sqrRadius + skier.Collider.SqrRadius &&
                     CameraUtils.IsPointVisible(skier.transform.position))
                 {
-                    // Wake is pushed back every frame a skier stays in range. It fires 0.2 s after
-                    // the last such frame, and one nearby skier is enough.
-                    CancelInvoke("Wake");
-                    Invoke("Wake", 0.2f);
+                    // Wake fires 0.2 s after a skier comes in range, and again every 0.2 s while
+                    // one stays; one nearby skier is enough.
+                    if (!IsInvoking("Wake"))
+                        Invoke("Wake", 0.2f);
                     break;
                 }
             }

@@ -92,12 +92,13 @@ public abstract class SocialManager : MonoBehaviour
  
                 yield return wwwPicture; 
  
-                m_profilePictureCache.Add(invariantKey, wwwPicture.texture); 
+                m_profilePictureCache[invariantKey] = wwwPicture.texture; 
  
                 if (callback != null) 
                 { 
                     callback(wwwPicture.texture); 
                 } 
+                wwwPicture.Dispose(); 
             } 
         } 
     } 

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 public class iOSVersion
 {
-	static Regex versionMatcher = new Regex(@"\OS\ (\d+)\.(\d+)\.?(\d?)",RegexOptions.IgnoreCase | RegexOptions.Singleline);
+	static Regex versionMatcher = new Regex(@"OS\ (\d+)\.(\d+)\.?(\d?)",RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
 	public static int[] Get()  
 	{

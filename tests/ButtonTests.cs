@@ -83,6 +83,9 @@ public class ButtonTests : Play
         Assert.Contains("Settings/Version: 1.0.0(1)", screen);
         Assert.Equal("en", PlayerPrefs.GetString("LanguagePreference"));
 
+        // The choice is kept at the next launch.
+        Relaunch();
+        Assert.Contains("PlayButton/Label: Play", Do("click ContinueButton", "wait 1"));
         screen = Do("click LanguageChinese");
         Assert.Contains("PlayButton/Label: 开始游戏", screen);
     }

@@ -1,6 +1,6 @@
 // Drives the scene built by start/ the way a player does: typed commands through Host, and what
 // `show` prints. Tests run one at a time (the engine's world is static) and boot a fresh world,
-// with a fresh save folder, before each.
+// with a fresh save folder that holds only the choice of Chinese, before each.
 using System;
 using System.IO;
 using UnityEngine;
@@ -14,6 +14,8 @@ public abstract class Play : IDisposable
 
     protected Play()
     {
+        Directory.CreateDirectory(SaveFolder);
+        File.WriteAllText(Path.Combine(SaveFolder, "PlayerPrefs.json"), "{\"ints\": {}, \"floats\": {}, \"strings\": {\"LanguagePreference\": \"zh_android\"}}");
         Host.Boot(SaveFolder, 1);
     }
 

@@ -162,16 +162,22 @@ public class RunTests : Play
     }
 
     [Fact]
-    public void TheSleepingCharacterWakesAsASkierPassesAndSleepsAgain()
+    public void TheSleepingCharacterWakesWhileASkierIsNearAndSleepsAgain()
     {
         Title();
         SleepingTrigger sleeper = UnityEngine.Object.FindObjectOfType<SleepingTrigger>();
         Assert.True(sleeper.particles.emit);
-        // Animals slide past the title from time to time.
-        for (int i = 0; i < 60 && sleeper.particles.emit; i++)
+        // Animals slide past the title from time to time; one held beside the sleeper wakes it.
+        for (int i = 0; i < 60 && Skier.AllSkiers.Count == 0; i++)
             Do("wait 0.5");
+        Skier animal = Skier.AllSkiers[0];
+        for (int i = 0; i < 5; i++)
+        {
+            animal.transform.position = sleeper.transform.position;
+            Do("wait 0.1");
+        }
         Assert.False(sleeper.particles.emit);
-        Do("wait 3");
+        Do("wait 2");
         Assert.True(sleeper.particles.emit);
         Assert.Equal("sleeping", sleeper.sprite.CurrentAnimation);
     }
