@@ -101,11 +101,11 @@ public class GUIConsumable : MonoBehaviour
 		Locale locale = LocaleManager.Instance.locale;
 		// Records the sound state before pausing mutes both sounds, so the resume paths can
 		// restore it from these keys.
-		if(!GameState.HasKey("NowMusicEnbale")){
+		if(!SoundManager.Instance.MusicEnabled){
 			GameState.SetString("NowMusicEnbale", "false");
 			GameState.Save();
 		}
-		if(!GameState.HasKey("NowSFXEnabled")){
+		if(!SoundManager.Instance.SFXEnabled){
 			GameState.SetString("NowSFXEnabled", "false");
 			GameState.Save();
 		}
@@ -176,9 +176,11 @@ public class GUIConsumable : MonoBehaviour
 		);
 			
 		// If Push refuses the dialogue, the dialogue is destroyed so it is not left under
-		// DialogueRoot.
+		// DialogueRoot, and the game resumes unless a dialogue still open will resume it.
 		if( !menuManager.Push(buyPropDialogue) ) {
 			Destroy(buyPropDialogue.gameObject);
+			if(menuManager.CurrentDialogue() == null)
+				OnResult(false);
 		}
 	}
 	

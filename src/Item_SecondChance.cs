@@ -59,11 +59,14 @@ public class Item_SecondChance : Item
         Pool.Despawn(player.gameObject);
 
         PlayerSkierMounted replacementPrefab = null;
-        // BMO gets its own prefab; every other character uses the Finn prefab.
+        // BMO and Fionna get their own prefabs; every other character uses the Finn prefab.
         switch (Item_Character.Instance.character)
         {
             case Character.BMO:
                 replacementPrefab = bmoSecondChancePlayerPrefab;
+                break;
+            case Character.Fionna:
+                replacementPrefab = fionaSecondChancePlayerPrefab;
                 break;
             default:
                 replacementPrefab = finnSecondChancePlayerPrefab;

@@ -10,8 +10,8 @@ public class Item_TenMysteryBox : Item_CurrencyPackDiscrete
 
     public override void Activate()
     {
-        // Adds one box with the flag true, then ten with the flag false.
-        GameState.IncrementMysteryBoxCount(1, true);
-        GameState.IncrementMysteryBoxCount(10, false);
+        // Adds the rare boxes (flag true), then the common ones (flag false).
+        GameState.IncrementMysteryBoxCount(addRareBox, true);
+        GameState.IncrementMysteryBoxCount(addCommonBox, false);
     }
 }

@@ -80,9 +80,9 @@ public class Item_Upgrade : Item
         set
         {
             // Each true write raises the level by one, capped at the level count, e.g. 2 of 3
-            // becomes 3 and 3 stays 3.
+            // becomes 3 and 3 stays 3. Without upgrade params there is no cap.
             if (value)
-                GameState.SetInt(name, Mathf.Min(GetLevel() + 1, upgradeParams.levels.Length));
+                GameState.SetInt(name, upgradeParams == null || upgradeParams.levels == null ? GetLevel() + 1 : Mathf.Min(GetLevel() + 1, upgradeParams.levels.Length));
             else
                 GameState.DeleteKey(name);
         }

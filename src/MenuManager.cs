@@ -221,7 +221,7 @@ public class MenuManager : MonoBehaviour
 				// Terminates because popTo is known to be in the stack.
 				while (CurrentMenu() != popTo)
 				{
-					if (m_stack[m_stack.Count - 1].InstantiatedOnDemand)
+					if (m_stack[m_stack.Count - 1].InstantiatedOnDemand && m_stack[m_stack.Count - 1] != lastMenu)
 					{
 						UnityEngine.Object.Destroy(m_stack[m_stack.Count - 1].gameObject);
 					}

@@ -35,9 +35,9 @@ public class MiniShopItem : ShopItem {
 					currencyItem.Amount.ToString(),
 					loc.GetLocalisedString(CurrencyHelper.GetLanguageKey(currencyItem.CurrencyPackCurrency, currencyItem.Amount))
 				);
-				// Shows the amount, a space, then the localized currency name, e.g. an amount of
-				// 500 gives "500 " plus that name; the key depends on both currency and amount.
-				m_description.text = currencyItem.Amount.ToString() + " " + loc.GetLocalisedString(CurrencyHelper.GetLanguageKey(currencyItem.CurrencyPackCurrency, currencyItem.Amount));
+				// Shows the amount and the localized currency name in the locale's CURRENCY_FORMAT;
+				// the name's key depends on both currency and amount.
+				m_description.text = amountText;
 			}
 			else {
 				// Other item types show no description.

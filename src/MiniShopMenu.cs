@@ -52,8 +52,8 @@ public class MiniShopMenu : ShopMenu
 							costString );
 		
 		m_itemDetail.ShopItem = miniShopItem;
-		// Subscribes on every press but unsubscribes only when a purchase completes, so a cancel
-		// leaves the handler attached. Each extra subscription repeats the callback.
+		// Subscribes on every press; a cancel, a refused dialog or a completed purchase
+		// unsubscribes, so the callback runs once.
 		m_itemDetail.OnPurchaseResponseComplete+=OnPurchaseResponseComplete;
         
 		dialogue.Setup( 
@@ -73,6 +73,9 @@ public class MiniShopMenu : ShopMenu
 		if (!menuManager.Push(dialogue))
 		{
 			Destroy(dialogue.gameObject);
+			// Nothing was shown, so the shop and back button stay as they are.
+			m_itemDetail.OnPurchaseResponseComplete-=OnPurchaseResponseComplete;
+			return;
 		}
 
 		m_transition.SetAutoHide();
@@ -90,6 +93,7 @@ public class MiniShopMenu : ShopMenu
 	
 	public void OnCloseDialogue()
 	{
+		m_itemDetail.OnPurchaseResponseComplete-=OnPurchaseResponseComplete;
 
         m_backButtonTransition.SetAutoShow();
 		m_transition.SetAutoShow();

@@ -144,7 +144,8 @@ public class ShopItem : ShopItemSeparator
             {
                 // A locked prerequisite shows the lock but still shows the price; the discount is
                 // always hidden here.
-                m_LockSprite.enabled = true;
+                if (m_LockSprite)
+                    m_LockSprite.enabled = true;
 
                 string text = StoreManager.Instance.GetItemFormattedCost(m_item);
                 m_tag.SetActive(!string.IsNullOrEmpty(text));
@@ -182,9 +183,9 @@ public class ShopItem : ShopItemSeparator
                 // N0 gives grouped digits and no decimals in the current culture, e.g. 12500
                 // becomes "12,500" under English.
                 m_price.text = costInfo.cost.ToString("N0");
-				if(m_item.requiredItem != null && !m_item.requiredItem.Unlocked) {
+				if(m_LockSprite && m_item.requiredItem != null && !m_item.requiredItem.Unlocked) {
 					m_LockSprite.enabled = true;
-				} else {
+				} else if(m_LockSprite) {
 					m_LockSprite.enabled = false;
 				}
                 m_currency.spriteName = CurrencyToSpriteName(costInfo.currency);

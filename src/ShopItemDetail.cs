@@ -216,7 +216,6 @@ public class ShopItemDetail : MonoBehaviour
 			{
 				m_itemDescription.enabled = true;
 				m_characterTokenHelp.gameObject.SetActive(false);
-				m_actionButton.isEnabled = true;
 			}
 			Item_ConsumableMysteryChest mysteryChest = item as Item_ConsumableMysteryChest;
 			if (mysteryChest)
@@ -272,9 +271,8 @@ public class ShopItemDetail : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The button handlers and the store and restore events are subscribed here. No matching
-	/// unsubscription appears in this class, so the singletons keep referencing this panel after it
-	/// is destroyed.
+	/// The button handlers and the store and restore events are subscribed here; OnDestroy
+	/// unsubscribes the events, so the singletons let go of this panel once it is destroyed.
 	/// </summary>
 	void Awake()
 	{
@@ -286,6 +284,14 @@ public class ShopItemDetail : MonoBehaviour
 		StoreManager.Instance.OnRestoreTransactionsFailed += OnRestoreTransactionsFailed;
 
 		EventDelegate.Add(m_restoreButton.onClick, OnRestorePurchase);
+	}
+
+	void OnDestroy()
+	{
+		ItemManager.OnBuyItemResponse -= BuyItemRespose;
+
+		StoreManager.Instance.OnRestoreTransactionsSucceeded -= OnRestoreTransactionsSucceeded;
+		StoreManager.Instance.OnRestoreTransactionsFailed -= OnRestoreTransactionsFailed;
 	}
 
 	void OnRestoreTransactionsSucceeded()
@@ -862,7 +868,7 @@ public class ShopItemDetail : MonoBehaviour
 			string purchaseMessageKey;
 			if (item is Item_CurrencyPackDiscrete)
 			{
-				PlayerPrefs.SetInt((item.currency.ToString() + "_pack_bought"), 1);
+				PlayerPrefs.SetInt(((item as Item_CurrencyPackDiscrete).CurrencyPackCurrency.ToString() + "_pack_bought"), 1);
 				purchaseMessageKey = "GUI_PURCHASE_COMPLETE_CURRENCY";
 			}
 			else

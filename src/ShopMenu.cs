@@ -67,7 +67,7 @@ public class ShopMenu : Menu
 
 		// && binds tighter than ||. The tab is rebuilt when the tab or locale changes, or when a
 		// requested item isn't the centred one.
-		if(m_active != active || m_locale != locale.name || activeItem != null && m_itemList.CentredItem != activeItem ) 
+		if(m_active != active || m_locale != locale.name || activeItem != null && (!m_itemList.CentredItem || m_itemList.CentredItem.Item != activeItem) ) 
 		{
             m_active = active;
 			m_locale = locale.name;

@@ -23,8 +23,8 @@ public class StartingSkier : Item
     {
         //Clear reference
         player = null;
-        // Clearing player while keeping randomIndex reloads the same skier index, which may be for
-        // a newly set character.
+        // Clearing player while keeping randomIndex reloads the same skier index; SetCharacter
+        // clears it, so a newly set character picks again from its own skiers.
         LoadSkier();
     }
 
@@ -43,22 +43,20 @@ public class StartingSkier : Item
         {
             case Character.Finn:
                 {
-                    // Random.Range on ints excludes the upper bound, so with Length-1 the last
-                    // skier is never picked; Max(0, ...) keeps an empty or single-entry array at
-                    // index 0.
-                    if(randomIndex == -1)  randomIndex = Mathf.Max(0, Random.Range(0,skiers.Length-1));
+                    // Random.Range on ints excludes the upper bound, so any skier may be picked.
+                    if(randomIndex == -1)  randomIndex = Mathf.Max(0, Random.Range(0,skiers.Length));
                     player = skiers[randomIndex];
                     break;
                 }
             case Character.BMO:
                 {
-                    if(randomIndex == -1)  randomIndex = Mathf.Max(0, Random.Range(0,BMOSkiers.Length-1));
+                    if(randomIndex == -1)  randomIndex = Mathf.Max(0, Random.Range(0,BMOSkiers.Length));
                     player = BMOSkiers[randomIndex];
                     break;
                 }
             case Character.Fionna:
                 {
-                    if(randomIndex == -1)  randomIndex = Mathf.Max(0, Random.Range(0,fionnaSkiers.Length-1));
+                    if(randomIndex == -1)  randomIndex = Mathf.Max(0, Random.Range(0,fionnaSkiers.Length));
                     player = fionnaSkiers[randomIndex];
                     break;
                 }
@@ -129,11 +127,13 @@ public class StartingSkier : Item
     public void SetCharacter(Character character)
     {
         playerCharacter = character;
+        randomIndex = -1;
     }
 
     protected override void OnDisable()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     /*

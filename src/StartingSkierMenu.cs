@@ -59,9 +59,8 @@ public class StartingSkierMenu : Menu
 			buttons.Add(button);
 
 			x++;
-			// The check is x > itemsPerRow, so a row holds itemsPerRow + 1 buttons; with 5, x runs
-			// 0 to 5 before wrapping.
-			if (x > itemsPerRow)
+			// A row holds itemsPerRow buttons; with 5, x runs 0 to 4 before wrapping.
+			if (x >= itemsPerRow)
 			{
 				x = 0;
 				y++;

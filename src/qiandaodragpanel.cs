@@ -270,6 +270,7 @@ public class qiandaodragpanel : UIDraggablePanel
 				count =0;
 			}
 			MoveRelative( new Vector3(m_x [count] - mTrans.localPosition.x, 0, 0));
+			setshenyuword(count);
 		}
 		if (Input.GetKeyDown (KeyCode.Alpha2)) {
 			count++;
@@ -279,7 +280,7 @@ public class qiandaodragpanel : UIDraggablePanel
 				
 			}
 			MoveRelative( new Vector3(m_x [count] - mTrans.localPosition.x, 0, 0));
-			
+			setshenyuword(count);
 			
 		}
 	}

@@ -48,6 +48,15 @@ public class FinishTests : Play
         // The next continue in the same run costs more.
         SkiGameManager.Instance.OnPlayerHitByAvalanche(Player.Instance);
         Assert.Contains("BuyButton/Label: 花费10 宝石继续", Do("wait 0.1"));
+
+        // Fionna, bought with tokens in the shop, continues on her own jetpack.
+        Host.Boot(null, 1);
+        GameState.IncrementCurrencyCount(Currency.CharacterToken1, 100);
+        GameState.IncrementCurrencyCount(Currency.Gem, 5);
+        Do("click qiandao/close", "click ShopButton", "wait 1", "click Tab_Characters", "click Grid/Character_Fionna", "click ActionButton", "click BackButton", "wait 1", "click PlayButton", "wait 7");
+        SkiGameManager.Instance.OnPlayerHitByAvalanche(Player.Instance);
+        Do("wait 1.2", "click BuyButton");
+        Assert.StartsWith("Jetpack_Fionna", Player.Instance.name);
     }
 
     [Theory]

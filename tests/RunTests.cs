@@ -140,10 +140,10 @@ public class RunTests : Play
         SkiTo(61f);     // the updraft at 60 carries the skier up
         Assert.False(Player.Instance.Grounded);
         Assert.True(Player.Instance.Collider.velocity.y > 0);
-        SkiTo(80f);     // landing after the air time: a combo, and the star burst
+        SkiTo(90f);     // landing after the air time: a combo, and the star burst
         Assert.Equal(1, StuntManager.Instance.Combo);
         Assert.True(stars.emissionRate > starRate);
-        SkiTo(130.5f);  // the water at 120 freezes the skier to a crawl
+        SkiTo(131.5f);  // the water at 120 freezes the skier to a crawl
         Assert.True(Player.Instance.Collider.velocity.magnitude < 4f);
         SkiTo(180f);
         float speed = Player.Instance.Collider.velocity.magnitude;

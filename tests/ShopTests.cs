@@ -125,11 +125,12 @@ public class ShopTests : Play
         Assert.Equal("Bag of Coins has been added to your account!", Label(screen, "OneButtonDialogue(Clone)/Text"));
         Assert.Contains("coins: 5000  gems: 0", screen);
 
-        // A gift pack gives its contents and reads "Bought".
+        // A gift pack gives its contents and reads "Bought", and can't be tapped again.
         screen = Do("click ButtonOK", "click Tab_Gifts", "click Grid/Product_GiftBimoPack", "click ActionButton", "wait 1", "click ButtonOK");
         Assert.Contains("coins: 5000  gems: 10", screen);
         Assert.True(Item("character", "Character_BMO").Unlocked);
         Assert.Equal("Bought", Label(screen, "ActionButton/Label"));
+        Assert.StartsWith("nothing clickable", Host.Execute("click ActionButton"));
 
         // A slope is unlocked and chosen; with both of its slopes owned, the map pack is owned too.
         screen = Do("click Tab_Slopes", "click Grid/Slope_IceKingdom", "click ActionButton", "wait 1");
