@@ -13,7 +13,7 @@ public static class Program
         string dataPath = args.Length > 0 ? args[0] : Path.Combine(Environment.CurrentDirectory, "save");
         Host.Boot(dataPath, Environment.TickCount);
         Console.WriteLine("Saved data: " + dataPath + ". Commands: click <path>, press <path>, release <path>, tap, untap, key <KeyCode>, wait <seconds>, background, foreground, show, quit.");
-        PrintErrors();
+        PrintLog();
         string line;
         while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -22,7 +22,7 @@ public static class Program
             string output = Host.Execute(line);
             if (output.Length > 0)
                 Console.WriteLine(output);
-            PrintErrors();
+            PrintLog();
         }
         // A player saves its PlayerPrefs when the application quits.
         PlayerPrefs.Save();
@@ -31,7 +31,7 @@ public static class Program
 
     /// <summary>What the game logged (as a player writes its log) and the scripts' exceptions,
     /// since the last command.</summary>
-    private static void PrintErrors()
+    private static void PrintLog()
     {
         foreach (string line in PlayerLoop.Log)
             Console.WriteLine("log: " + line);

@@ -1,4 +1,4 @@
-// Jobs 16-18 of issue 8: the settings (sound toggles, language, about text, version), the social
+// The settings (sound toggles, language, about text, version), the social
 // buttons and local high scores, and the other buttons: rate, more games, exit, menu navigation,
 // back, home and restart, the mission pop-up's close and the title's map gift.
 using System.Linq;

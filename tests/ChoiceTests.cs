@@ -1,4 +1,4 @@
-// Jobs 10-14: choosing the starting skier and the slope, mystery boxes, the daily login reward and
+// Choosing the starting skier and the slope, mystery boxes, the daily login reward and
 // the daily challenge, played from the title as a player does.
 using System;
 using System.Linq;
