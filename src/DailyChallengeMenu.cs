@@ -87,7 +87,7 @@ public class DailyChallengeMenu : Menu
                 ingredientIcon.transform.localPosition =
                     Vector3.right*
                     (i*ingredientSpacing -
-                     (((float) food.Slots.Length - 1)/(float) 2)*
+                     (((float) food.Slots.Length - 1)/2)*
                      ingredientSpacing);
                 ingredientIcon.Found = slot.collected;
 
@@ -122,7 +122,7 @@ public class DailyChallengeMenu : Menu
                 rewardItem.transform.localPosition =
                     Vector3.right*
                     (i*rewardSpacing -
-                     (((float) m_dailyFoodManager.items.Length - 2)/(float) 2)*
+                     (((float) m_dailyFoodManager.items.Length - 2)/2)*
                      rewardSpacing);
 
                 m_rewardItems.Add(rewardItem);

@@ -819,7 +819,7 @@ public class SkiGameManager : MonoBehaviour
             var entry = new LeaderboardScore
             { 
                 name = m_highScoreEntry.name,
-                score = (long)m_highScoreEntry.score
+                score = m_highScoreEntry.score
             };
             m_menuManager.Push(highScoreMenu);
             highScoreMenu.Setup(LeaderboardUserScope.Local, m_score, entry, m_highScoreEntry);

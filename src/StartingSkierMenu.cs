@@ -46,7 +46,7 @@ public class StartingSkierMenu : Menu
 		{
 			StartingSkierButton button = TransformUtils.Instantiate(
 				startingSkierButtonPrefab, skierSelectionButtons, TransformUtils.LocalSpaceMode.Ignore
-			) as StartingSkierButton;
+			);
 
 			button.StartingSkier = item as StartingSkier;
 			button.transform.localScale = Vector3.one;

@@ -390,14 +390,13 @@ public class qiandaodragpanel : UIDraggablePanel
 			break;
 		case 1:
 			ItemSet items = ItemManager.Instance.GetItemSet("singleuse");
-			// Boosters are found by item name in the "singleuse" set. The cast goes through
-			// object.
+			// Boosters are found by item name in the "singleuse" set.
 			foreach(Item myitem in items.items)
 			{
 				if(myitem.name == "Booster_CoinMagnet_1" || myitem.name == "Booster_SuperBlueBoost_1")
 					
 					
-					((Item_Consumable)(object)myitem).consumable.CurrentCount += 3;
+					((Item_Consumable)myitem).consumable.CurrentCount += 3;
 			}
 			break;
 		case 2:
@@ -417,7 +416,7 @@ public class qiandaodragpanel : UIDraggablePanel
 				if(myitem.name == "Booster_Headstart_1" || myitem.name == "Gizmo_ComboIncreaseMultipler" )
 					
 					
-					((Item_Consumable)(object)myitem).consumable.CurrentCount ++;
+					((Item_Consumable)myitem).consumable.CurrentCount ++;
 			}
 			break;
 		case 6:
@@ -427,7 +426,7 @@ public class qiandaodragpanel : UIDraggablePanel
 				if(myitem.name == "Booster_SuperBlueBoost_1" || myitem.name == "Gizmo_ComboIncreaseMultipler" )
 					
 					
-					((Item_Consumable)(object)myitem).consumable.CurrentCount += 2;
+					((Item_Consumable)myitem).consumable.CurrentCount += 2;
 			}
 			break;
 		case 7:
@@ -450,7 +449,7 @@ public class qiandaodragpanel : UIDraggablePanel
 				   myitem.name == "Booster_Headstart_1" || myitem.name == "Booster_CoinMagnet_1" )
 					
 					
-					((Item_Consumable)(object)myitem).consumable.CurrentCount ++;
+					((Item_Consumable)myitem).consumable.CurrentCount ++;
 			}
 			break;
 		case 12:

@@ -207,7 +207,7 @@ public class FinishTests : Play
     {
         Hit();
         Do("wait 5", "click ContinueButton", "wait 0.5");
-        ((HighScoreMenu)SkiGameManager.Instance.highScoreMenu).PlayerName = "Ann";
+        SkiGameManager.Instance.highScoreMenu.PlayerName = "Ann";
         Do("click HighScoreMenu/Panel/ContinueButton", "wait 0.5");
         Assert.Equal("Ann", PlayerPrefs.GetString("LastPlayerName"));
         Assert.Equal("Ann", PlayerPrefs.GetString("HighScore_high_scores_0_Name"));

@@ -119,7 +119,7 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type)
         {
-            return (Component)GetComponentsInChildren(type, false).FirstOrDefault();
+            return GetComponentsInChildren(type, false).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>()

@@ -440,7 +440,7 @@ namespace UnityEngine
                     ParameterExpression p = Expression.Parameter(typeof(MonoBehaviour), "script");
                     Expression body = Expression.Call(Expression.Convert(p, method.DeclaringType), method);
                     body = method.ReturnType == typeof(void)
-                        ? (Expression)Expression.Block(body, Expression.Constant(null, typeof(object)))
+                        ? Expression.Block(body, Expression.Constant(null, typeof(object)))
                         : Expression.Convert(body, typeof(object));
                     call = Expression.Lambda<Func<MonoBehaviour, object>>(body, p).Compile();
                 }
