@@ -6,9 +6,7 @@ public class ExitDetailButton : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-		bool isCanUse = false;
-
-        isCanUse = true;
+		bool isCanUse = true;
 		if (!isCanUse) {
 			gameObject.SetActive(false);
 		}

@@ -150,7 +150,6 @@ public class GUIConsumable : MonoBehaviour
 	
 	public void showBuyPropDialogue(string title, string text, string textureName, string num, int propNum){
 		MenuManager menuManager = MenuManager.Instance;
-		ItemManager itemManager = ItemManager.Instance;
 		Locale locale = LocaleManager.Instance.locale;
 		
 		
@@ -186,7 +185,6 @@ public class GUIConsumable : MonoBehaviour
 	
 	public void addSomeProp(){
 		MenuManager menuManager = MenuManager.Instance;
-		int currentLeftCoinNum = GameState.GetCurrencyCount(Currency.Coin) - SkiGameManager.Instance.SessionCoinCount;
 		ItemSet singleUseItemSet = ItemManager.Instance.GetItemSet("singleuse");
 		
 		if(consumable.name == "CoinMagnet"){

@@ -6,8 +6,7 @@ public class MoreGameDetailButton : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-		bool isCanUse = false;
-		isCanUse = Normerix1Manager.Instance.NeedShowMoreGame ();
+		bool isCanUse = Normerix1Manager.Instance.NeedShowMoreGame ();
 
 		// Hidden at start when more games are unavailable. OnClick checks availability again
 		// before showing.

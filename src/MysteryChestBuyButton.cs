@@ -138,8 +138,7 @@ public class MysteryChestBuyButton : MonoBehaviour
     {
         Locale locale = LocaleManager.Instance.locale;
         string localstring = locale.Localise("GUI_MYSTERY_GAIN_TEN_PRICE");
-        string buyNum = "0";
-        buyNum = "4";
+        string buyNum = "4";
         // The label shows the same fixed price as the dialogue.
         localstring = string.Format(localstring, buyNum);
         if (tenBuyLabel != null)

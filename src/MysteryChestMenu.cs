@@ -69,7 +69,7 @@ public class MysteryChestMenu : Menu
         // Searches the whole scene for the first active buy button; nothing is done when there is
         // none.
         MysteryChestBuyButton mysteryButton = FindObjectOfType<MysteryChestBuyButton>();
-        if (mysteryButton && mysteryButton)
+        if (mysteryButton)
         {
             mysteryButton.InitPriceLabel();
         }

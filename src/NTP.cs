@@ -418,27 +418,22 @@ public class NTP : MonoBehaviour {
 	/// Get Noraml Time
 	/// </summary>
 	/// <returns>The noral time.</returns>
-	/// <param name="now">Now.</param>
-	DateTime GetNoralTime(string now)
+	/// <param name="timestamp">Seconds since 1970.</param>
+	DateTime GetNoralTime(string timestamp)
 	{
-		string t = now;
 		System.DateTime time_default = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0));//获取1970年1月1日的时间戳
-		long lTime = long.Parse(t + "0000000");
+		long lTime = long.Parse(timestamp + "0000000");
 		System.TimeSpan toNow = new System.TimeSpan(lTime);
-		System.DateTime targetDt9 = time_default.Add(toNow);//返回格式化后的本地时间
-
-		return targetDt9;
+		return time_default.Add(toNow);//返回格式化后的本地时间
 	}
 
-	string GetNoralStringTimeWithStirng(string now)
+	string GetNoralStringTimeWithStirng(string timestamp)
     {
-        string t = now;
         System.DateTime time_default = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0));//获取1970年1月1日的时间戳
-        long lTime = long.Parse(t + "0000000");
+        long lTime = long.Parse(timestamp + "0000000");
         System.TimeSpan toNow = new System.TimeSpan(lTime);
-        System.DateTime targetDt9 = time_default.Add(toNow);//返回格式化后的本地时间
-       string timestamp= targetDt9.ToString("yyyyMMddHHmmss");
-        return timestamp;
+        System.DateTime localTime = time_default.Add(toNow);//返回格式化后的本地时间
+        return localTime.ToString("yyyyMMddHHmmss");
 
     }
 	string GetNoralStirngWithTime(DateTime now)
@@ -450,9 +445,7 @@ public class NTP : MonoBehaviour {
 			TimeSpan toNow = new System.TimeSpan(now.Ticks);
 			TimeSpan target = time_default.Subtract (toNow).Duration();
 
-			string timestamp = (target.Ticks / TimeSpan.TicksPerSecond).ToString ();
-		
-			return timestamp;
+			return (target.Ticks / TimeSpan.TicksPerSecond).ToString ();
 
 
 
@@ -545,7 +538,6 @@ public class NTP : MonoBehaviour {
 		string[] tempStr = { "\"timestamp\":\"", "\",\"datetime_1\"" };
 		string[] resultStr = data.Split(tempStr, StringSplitOptions.None);
 		int noralStir = int.Parse (resultStr [1]);
-		int noralStirs = noralStir;
 
 		return GetNoralTime (resultStr [1]);
 	}

@@ -423,9 +423,8 @@ public class ShopItemDetail : MonoBehaviour
 			return;
 		}
 
-		Item_Product item_Product = item;
 		// show temp dialog, need to wait for async success or failure of purchase
-		if (!StoreManager.Instance.CanPurchaseProduct(item_Product))
+		if (!StoreManager.Instance.CanPurchaseProduct(item))
 		{
 			Dialogue newDialogue = TransformUtils.Instantiate(menuManager.DefaultOneButtonDialogue, menuManager.DialogueRoot);
 			newDialogue.transform.localScale = Vector3.one;
@@ -444,7 +443,7 @@ public class ShopItemDetail : MonoBehaviour
 		}
 		
 		AnalyticsManager.Instance.SendEvent("StartBuy_" +
-		                                    item_Product.ShortProductId,
+		                                    item.ShortProductId,
 		                                    ItemManager.Instance.CountPurchasedItems(),
 		                                    (char)LevelManager.Instance.CurrentLevel, "Shop", "IAP");
 		
@@ -462,7 +461,7 @@ public class ShopItemDetail : MonoBehaviour
 		else
 		{
 			m_purchaseItem = m_shopItem;
-			ItemManager.Instance.BuyItem(item_Product);
+			ItemManager.Instance.BuyItem(item);
 		}
 	}
 

@@ -24,9 +24,7 @@ public class SuggestBuyProduct :MonoBehaviour
 	{
 		if(item.currency == Currency.Coin)
 		{
-			// needCoin is computed but not used; the suggested pack is the cheapest one, not one
-			// that covers the shortfall.
-			int needCoin = item.CurrentCostInfo.cost - GameState.GetCurrencyCount (Currency.Coin);
+			// The suggested pack is the cheapest one, not one that covers the shortfall.
 			ItemSet coinItemSet = ItemManager.Instance.GetItemSet ("coinpack");
 			Item_CurrencyPack cheapCoinItem = null;
 			foreach (Item iter in coinItemSet.items) {
@@ -57,7 +55,6 @@ public class SuggestBuyProduct :MonoBehaviour
 		}
 		else if(item.currency == Currency.Gem)
 		{
-			int needCoin = item.CurrentCostInfo.cost - GameState.GetCurrencyCount (Currency.Gem);
 			ItemSet coinItemSet = ItemManager.Instance.GetItemSet ("gempack");
 			Item_CurrencyPack cheapCoinItem = null;
 			foreach (Item iter in coinItemSet.items) {

@@ -479,14 +479,12 @@ public class qiandaodragpanel : UIDraggablePanel
 		
 		if(channelName != "telecom3")
 		{
-			bool is2 = false;
 			PushMenu pushmenu =  SkiGameManager.Instance.finishShopMenu as PushMenu;
 			
 			if( pushmenu.ShowBeforeMainMenu)
 			{
 				pushmenu.m_pushType = PushType.first;
 				pushmenu.SetPushMenu();
-				is2 = true;
 			}
 		}
 		

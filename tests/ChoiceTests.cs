@@ -88,9 +88,9 @@ public class ChoiceTests : Play
     public void TheFreeDailyBoxOpensOnceADay()
     {
         Title();
-        string screen = Do("click MysteryBoxButton", "wait 2");
+        Do("click MysteryBoxButton", "wait 2");
         Assert.Null(Host.FindClickable("BuyOne", out _));
-        screen = Do("click MysteryChestPanel", "wait 3");
+        string screen = Do("click MysteryChestPanel", "wait 3");
         Assert.Contains("RewardName: ", screen);
         string used = GameState.GetString("DailyMysteryBoxLastUse");
         Assert.NotEmpty(used);

@@ -99,8 +99,8 @@ public class RunTests : Play
     public void ThePauseButtonTheBackKeyAndTheBackgroundPauseARunAndResumeReturnsToIt(string pause, string resume)
     {
         StartRun();
-        string screen = Do(pause.Split(';'));
-        screen = Do("wait 1");
+        Do(pause.Split(';'));
+        string screen = Do("wait 1");
         Assert.Contains("menu: PauseMenu", screen);
         Assert.Contains("state: Paused", screen);
         Assert.Contains("PauseMenu/Panel/Title: 已暂停", screen);
