@@ -33,12 +33,12 @@ public class DailyMysteryBoxManager : MonoBehaviour
 
     public BoxState GetDailyBoxState()
     {
-        long lastUseTicks;
-        if (!long.TryParse(GameState.GetString(lastUseKey), out lastUseTicks))
+        long lastUseBinary;
+        if (!long.TryParse(GameState.GetString(lastUseKey), out lastUseBinary))
             return BoxState.Ready;
 
         DateTime now = NTP.UTCNow;
-        DateTime lastUse = DateTime.FromBinary(lastUseTicks);
+        DateTime lastUse = DateTime.FromBinary(lastUseBinary);
         if (now < lastUse)
             return BoxState.CheatReady;
 

@@ -22,11 +22,11 @@ public class DialogueBuyProp : Dialogue
     }
 
     public void Setup(string title, string text, string okLabel, System.Action okAction,
-        string cancelLabel, System.Action cancelAction, string textureName, string num, int propNum)
+        string cancelLabel, System.Action cancelAction, string textureName, string priceText, int propNum)
     {
         Setup(title, text, okLabel, okAction, cancelLabel, cancelAction, textureName);
 
-        m_priceLabel.text = num;
+        m_priceLabel.text = priceText;
         undateNum(propNum);
     }
 

@@ -66,7 +66,7 @@ public class FinishMenu : Menu
             Normerix1Manager.Instance.DoShowShowAds();
         }
 
-        ChangeSomeState();
+        RequestDailyHintRefresh();
     }
 	
 	public override void OnClose()
@@ -255,7 +255,7 @@ public class FinishMenu : Menu
 		}
 	}
 
-    public void ChangeSomeState()
+    public void RequestDailyHintRefresh()
     {
         DailyHintManager.Instance.needRefresh = true;
     }

@@ -148,7 +148,7 @@ public class GUIConsumable : MonoBehaviour
 		}
 	}
 	
-	public void showBuyPropDialogue(string title, string text, string textureName, string num, int propNum){
+	public void showBuyPropDialogue(string title, string text, string textureName, string priceText, int propNum){
 		MenuManager menuManager = MenuManager.Instance;
 		Locale locale = LocaleManager.Instance.locale;
 		
@@ -170,7 +170,7 @@ public class GUIConsumable : MonoBehaviour
 				resumeGame();
 			},
 			textureName,
-			num,
+			priceText,
 			propNum
 		);
 			

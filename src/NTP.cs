@@ -271,9 +271,9 @@ public class NTP : MonoBehaviour {
 			
 			received = DateTime.UtcNow;
 			TimeSpan roundtrip = received - request;
-			DateTime roundtrip_START = request + TimeSpan.FromTicks(roundtrip.Ticks/2);
+			DateTime roundtripMiddle = request + TimeSpan.FromTicks(roundtrip.Ticks/2);
 
-			delta = lastNTP - roundtrip_START;
+			delta = lastNTP - roundtripMiddle;
 			
 			receiveDone = true;
         }
@@ -318,9 +318,9 @@ public class NTP : MonoBehaviour {
 
     public void StartServerTime()
     {
-        string str = "http://api.k780.com:88/?app=life.time&appkey=YOUR_APP_KEY&sign=YOUR_SIGN&format=json";
+        string url = "http://api.k780.com:88/?app=life.time&appkey=YOUR_APP_KEY&sign=YOUR_SIGN&format=json";
        
-		StartCoroutine(DoPost(str, loadTimeStep, maxTimeForRequest));
+		StartCoroutine(DoPost(url, loadTimeStep, maxTimeForRequest));
     }
     private void InitNormerixLocalTime()
     {
@@ -338,10 +338,10 @@ public class NTP : MonoBehaviour {
         }
 
 
-        long delttSeverTime;
-        if (PlayerPrefs.HasKey("NORMERIX_DeltTime") && long.TryParse(PlayerPrefs.GetString("NORMERIX_DeltTime"), out delttSeverTime))
+        long deltaTicks;
+        if (PlayerPrefs.HasKey("NORMERIX_DeltTime") && long.TryParse(PlayerPrefs.GetString("NORMERIX_DeltTime"), out deltaTicks))
         {
-            normerixDelta = TimeSpan.FromTicks(delttSeverTime);
+            normerixDelta = TimeSpan.FromTicks(deltaTicks);
         }
         PlayerPrefs.SetString("NORMERIX_SeverTime", severTimeStr);
         PlayerPrefs.SetString("NORMERIX_DeltTime", normerixDelta.Ticks.ToString());
@@ -439,9 +439,9 @@ public class NTP : MonoBehaviour {
 	string GetNoralStirngWithTime(DateTime now)
 	{
 		{
-			TimeSpan timeOfDayLocal = DateTime.Now - DateTime.UtcNow;
+			TimeSpan utcOffset = DateTime.Now - DateTime.UtcNow;
 
-			TimeSpan time_default = new TimeSpan(new System.DateTime(1970, 1, 1, 0, 0, 0).Ticks+timeOfDayLocal.Ticks);
+			TimeSpan time_default = new TimeSpan(new System.DateTime(1970, 1, 1, 0, 0, 0).Ticks+utcOffset.Ticks);
 			TimeSpan toNow = new System.TimeSpan(now.Ticks);
 			TimeSpan target = time_default.Subtract (toNow).Duration();
 
@@ -535,8 +535,8 @@ public class NTP : MonoBehaviour {
 
 	DateTime GetDateTimeWithString(string data)
 	{
-		string[] tempStr = { "\"timestamp\":\"", "\",\"datetime_1\"" };
-		string[] resultStr = data.Split(tempStr, StringSplitOptions.None);
+		string[] separators = { "\"timestamp\":\"", "\",\"datetime_1\"" };
+		string[] resultStr = data.Split(separators, StringSplitOptions.None);
 		int noralStir = int.Parse (resultStr [1]);
 
 		return GetNoralTime (resultStr [1]);

@@ -163,9 +163,9 @@ public class Normerix1Manager : MonoBehaviour
 		{
 			if( NeedSynchronizedSound())
 			{
-				bool sFlag = IsSdkSoundOn();
+				bool soundOn = IsSdkSoundOn();
 
-				if( sFlag == true )
+				if( soundOn == true )
 				{
 					SoundManager.Instance.MusicEnabled = true;
         			SoundManager.Instance.SFXEnabled = true;

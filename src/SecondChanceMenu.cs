@@ -197,7 +197,7 @@ public class SecondChanceMenu : Menu
 			StopCoroutine("StartTimer");
 			if (cheapGem != null)
 			{
-				string tempStr = Normerix1Manager.Instance.GetChannelName();
+				string channelName = Normerix1Manager.Instance.GetChannelName();
 				if(PurchaseDialogManager.Instance.ShowPurchaseDialog(cheapGem, OnQuickBuyGemResult))
 				{
 					// Price, title and amount are fixed strings.

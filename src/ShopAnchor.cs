@@ -6,9 +6,9 @@ public class ShopAnchor : CustomAnchor
     {
         // Screen width in UI units. x lands at the right edge of a centred 1024-unit band: a width
         // of 1366 gives (1024 + 171) / 1366 ≈ 0.875.
-        float height = (mRoot.activeHeight / (float)Screen.height) * Screen.width;
-        float widthDiff = height - 1024f;
-        float normalWidthToRealWidth = (1024f + widthDiff / 2) / height;
+        float width = (mRoot.activeHeight / (float)Screen.height) * Screen.width;
+        float widthDiff = width - 1024f;
+        float normalWidthToRealWidth = (1024f + widthDiff / 2) / width;
 
         Vector3 before;
         before = new Vector3();

@@ -283,15 +283,15 @@ public class SkiGameManager : MonoBehaviour
 
     public void OnPlayerHitByAvalanche(Player player)
     {
-        var giftItemSet = ItemManager.Instance.GetItemSet("gizmo");
-        Item itemBase = giftItemSet.items.FirstOrDefault(i => i is Item_SecondChance);
-        itemBase.RefreshCurrentCost();
+        var gizmoItemSet = ItemManager.Instance.GetItemSet("gizmo");
+        Item secondChanceItem = gizmoItemSet.items.FirstOrDefault(i => i is Item_SecondChance);
+        secondChanceItem.RefreshCurrentCost();
         var gemSet = ItemManager.Instance.GetItemSet("gempack");
         // The second chance is offered if a gem pack can still be bought or the player already
         // holds enough gems. Otherwise the run ends at once. The cost is refreshed first so the
         // comparison uses the current price.
         if (StoreManager.Instance.CanPurchaseItem(gemSet.items[0]) ||
-           GameState.GetCurrencyCount(Currency.Gem) >= itemBase.CurrentCostInfo.cost)
+           GameState.GetCurrencyCount(Currency.Gem) >= secondChanceItem.CurrentCostInfo.cost)
         {
             m_menuManager.Push(secondChanceMenu);
         }
@@ -382,16 +382,16 @@ public class SkiGameManager : MonoBehaviour
                     PlayerSkier playerSkierScript = startingSkier.GetSkier().GetComponent<PlayerSkier>();
                     if (playerSkierScript)
                     {
-                        bool flag = false;
+                        bool canMountCompanion = false;
                         foreach (string category in playerSkierScript.allowedMountCategories)
                         {
                             if (category == playerSkin.companionAnimal.GetComponent<PlayerInteractionTrigger>().category)
                             {
-                                flag = true;
+                                canMountCompanion = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!canMountCompanion)
                         {
                             Utils.Invoke(() =>
                                 {

@@ -495,8 +495,8 @@ public abstract class SocialManager : MonoBehaviour
                 Profile.LeaderboardEntry highestLocalScore = scores[0];
                 List<LeaderboardScore> cachedScores = null;
                 m_cachedFriendScores.TryGetValue(leaderboardId, out cachedScores);        
-                int sc = cachedScores.RemoveAll(s => s.id == PlayerIdentifier && s.score < highestLocalScore.score);
-                if (sc > 0) {
+                int removedCount = cachedScores.RemoveAll(s => s.id == PlayerIdentifier && s.score < highestLocalScore.score);
+                if (removedCount > 0) {
                     cachedScores.Add(new LeaderboardScore() {id = PlayerIdentifier, name = PlayerName, score = highestLocalScore.score, portraitKey = PlayerPortraitKey});
                     cachedScores.Sort();
                     m_cachedFriendScores[leaderboardId] = cachedScores;

@@ -240,11 +240,11 @@ public class StartingSkierMenu : Menu
             
             // The "_pack_bought" flag is 1 after a pack purchase, so the first buy after it is
             // sent as its own event and the flag is cleared.
-            string q = item.CurrentCostInfo.currency.ToString() + "_pack_bought";
-            if(PlayerPrefs.GetInt(q, 0)==1)
+            string currencyKey = item.CurrentCostInfo.currency.ToString() + "_pack_bought";
+            if(PlayerPrefs.GetInt(currencyKey, 0)==1)
             {
                 AnalyticsManager.Instance.SendEvent("FirstBuyWithCurrencyPack_" + item.name, ItemManager.Instance.CountPurchasedItems(), LevelManager.Instance.CurrentLevel, "Shop", "Item");
-                PlayerPrefs.SetInt(q, 0);
+                PlayerPrefs.SetInt(currencyKey, 0);
             }
             else
             {

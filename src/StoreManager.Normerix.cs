@@ -181,16 +181,16 @@ public class StoreManager_Normerix : StoreManager
 		return string.Empty;
 	}
 
-	private string GetPayIdWithProduct(string pay)
+	private string GetPayIdWithProduct(string productId)
 	{
-		if ( m_products.ContainsKey(pay))
+		if ( m_products.ContainsKey(productId))
 		{
 			Normerix_Item item;
-			m_products.TryGetValue( pay, out item );
+			m_products.TryGetValue( productId, out item );
 
 			return item.normerix_id;
 		}
-		Debug.LogWarning (" GetPayIdWithProduct  no product,productid:" + pay);
+		Debug.LogWarning (" GetPayIdWithProduct  no product,productid:" + productId);
 		return string.Empty;
 	}
 

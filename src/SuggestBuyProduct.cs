@@ -55,29 +55,29 @@ public class SuggestBuyProduct :MonoBehaviour
 		}
 		else if(item.currency == Currency.Gem)
 		{
-			ItemSet coinItemSet = ItemManager.Instance.GetItemSet ("gempack");
-			Item_CurrencyPack cheapCoinItem = null;
-			foreach (Item iter in coinItemSet.items) {
+			ItemSet gemItemSet = ItemManager.Instance.GetItemSet ("gempack");
+			Item_CurrencyPack cheapGemItem = null;
+			foreach (Item iter in gemItemSet.items) {
 				if(iter is Item_CurrencyPack)
 				{
-					Item_CurrencyPack coinItem = iter as Item_CurrencyPack;
-					if(coinItem.IsPlatformCanUse()){
-						if(cheapCoinItem == null)
+					Item_CurrencyPack gemItem = iter as Item_CurrencyPack;
+					if(gemItem.IsPlatformCanUse()){
+						if(cheapGemItem == null)
 						{
-							cheapCoinItem = coinItem;
+							cheapGemItem = gemItem;
 						}
 						else{
-							if(cheapCoinItem.androidcost>=coinItem.androidcost)
+							if(cheapGemItem.androidcost>=gemItem.androidcost)
 							{
-								cheapCoinItem = coinItem;
+								cheapGemItem = gemItem;
 							}
 						}
 					}
 				}
 			}
-			if(cheapCoinItem!=null)
+			if(cheapGemItem!=null)
 			{
-				ShowBuyDialouge(cheapCoinItem,cheapCoinItem.androidcost.ToString(),"SHOP_LIST_TITLE6",cheapCoinItem.Amount.ToString(),"SHOP_GEM",delega);
+				ShowBuyDialouge(cheapGemItem,cheapGemItem.androidcost.ToString(),"SHOP_LIST_TITLE6",cheapGemItem.Amount.ToString(),"SHOP_GEM",delega);
 			}
 		}
 		else if(item.currency == Currency.RealMoney)
@@ -118,9 +118,9 @@ public class SuggestBuyProduct :MonoBehaviour
 		dialogue.name = "BuyDialouge";
 		// This first Setup is always overwritten by one of the two calls below.
 		dialogue.Setup(locale.Localise("SHOP_TITLE"),string.Format(locale.Localise("SHOP_TEXT1"),locale.Localise(currencyType),price,locale.Localise(listTitle),currencyNum,locale.Localise(currencyType)),locale.Localise("GUI_OK"),delegate() {menuManager.PopDialogue(); JumpToBuy(item, delega);},locale.Localise("GUI_CANCEL"),delegate() {OnClickBack();});
-        string name = Normerix1Manager.Instance.GetChannelName();
+        string channelName = Normerix1Manager.Instance.GetChannelName();
         // Only the "telecom3" channel gets a different confirm label.
-        if (name != "telecom3")
+        if (channelName != "telecom3")
         {
             dialogue.Setup(locale.Localise("SHOP_TITLE"), string.Format(locale.Localise("SHOP_TEXT1"), locale.Localise(currencyType), price, locale.Localise(listTitle), currencyNum, locale.Localise(currencyType)), locale.Localise("GUI_OK"), delegate() { menuManager.PopDialogue(); JumpToBuy(item, delega); }, locale.Localise("GUI_CANCEL"), delegate() { OnClickBack(); });
         }
@@ -193,7 +193,7 @@ public class SuggestBuyProduct :MonoBehaviour
 	{
 		ItemSet coinItemSet = ItemManager.Instance.GetItemSet ("coinpack");
 		Item_CurrencyPack cheapCoinItem = null;
-		int canBuyCoin = 0;
+		int cheapestCost = 0;
 		foreach (Item iter in coinItemSet.items) {
 			if(iter is Item_CurrencyPack)
 			{
@@ -202,15 +202,15 @@ public class SuggestBuyProduct :MonoBehaviour
 					if(cheapCoinItem == null)
 					{
 						cheapCoinItem = coinItem;
-						canBuyCoin = coinItem.androidcost;
+						cheapestCost = coinItem.androidcost;
 					}
 					else{
 						// Tracks the cost separately; same >= tie rule as CheckShowBuyDialogue, so
 						// the last equal-cost pack wins.
-						if(canBuyCoin>=coinItem.androidcost)
+						if(cheapestCost>=coinItem.androidcost)
 						{
 							cheapCoinItem = coinItem;
-							canBuyCoin = coinItem.androidcost;
+							cheapestCost = coinItem.androidcost;
 						}
 					}
 				}

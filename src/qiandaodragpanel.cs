@@ -228,8 +228,8 @@ public class qiandaodragpanel : UIDraggablePanel
 		if(MeiRiLingQuManager.getInstance().m_hasNet)
 		{
 			int thisdaynum = GameState.GetInt("dijitianqiandao");
-			string laststr = LocaleManager.Instance.locale.Localise("LOGIN_REWARD_TITLE");
-			m_title1.text = laststr.Replace("{0}",thisdaynum.ToString());
+			string titleFormat = LocaleManager.Instance.locale.Localise("LOGIN_REWARD_TITLE");
+			m_title1.text = titleFormat.Replace("{0}",thisdaynum.ToString());
 			if(!m_isLingqu[num])
 			{
 				// Claiming is allowed only once the stored day count reaches this slot's
