@@ -85,9 +85,9 @@ public static partial class Scene
         Item_Consumable headstartItem = CatalogueBoost("Booster_Headstart_1", "HEADSTART", headstart, 300);
         Item_Consumable comboItem = CatalogueBoost("Gizmo_ComboIncreaseMultipler", "COMBOMULTIPLIER", comboMultiplier, 400);
 
-        // Skipping one of the three active missions.
+        // Skipping one of the active missions.
         List<Item> missionSkips = new List<Item>();
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Find<AchievementManager>("AchievementManager").activeAchievementCount; i++)
         {
             Item_SkipMission skip = CatalogueItem<Item_SkipMission>("MissionSkip_" + (i + 1), "MISSIONSKIP_" + (i + 1), Currency.Coin, 2000);
             skip.description = "ITEM_MISSIONSKIP_DESC";

@@ -208,9 +208,10 @@ public static partial class Scene
         Set(popup, "m_autoShow", false);
         LocalizedLabel("Title", popup.transform, "GUI_MISSIONS");
         AchievementList list = Add<AchievementList>("List", popup.transform);
-        UILabel[] descriptions = new UILabel[3];
-        GameObject[] ticks = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        int count = Find<AchievementManager>("AchievementManager").activeAchievementCount;
+        UILabel[] descriptions = new UILabel[count];
+        GameObject[] ticks = new GameObject[count];
+        for (int i = 0; i < count; i++)
         {
             descriptions[i] = Label("Mission" + (i + 1), list.transform, "");
             ticks[i] = Add<UISprite>("Tick", descriptions[i].transform).gameObject;
