@@ -19,16 +19,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public string value
-    {
-        get { return m_value; }
-        set
-        {
-            m_value = value;
-            UpdateLabel();
-        }
-    }
-
     void UpdateLabel()
     {
         if (label != null)

@@ -5,11 +5,10 @@
 // UnitySendMessage; only a test can make it answer onSuccess(id) (PlayerLoop.BillingPaid). Every
 // other call returns the default value: no ads, no more games, no activation-code prompt, no
 // channel name.
-using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string m_className;
 
@@ -45,10 +44,6 @@ namespace UnityEngine
             if (m_className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject))
                 return (T)(object)new AndroidJavaObject("currentActivity");
             return default(T);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

@@ -19,20 +19,12 @@ namespace UnityEngine
             set { m_gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         public bool CompareTag(string tagName) { return m_gameObject.CompareTag(tagName); }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 
@@ -103,11 +95,6 @@ namespace UnityEngine
             PlayerLoop.StopCoroutines(this, c => c.m_routine == routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            PlayerLoop.StopCoroutines(this, c => c == routine);
-        }
-
         public void StopAllCoroutines()
         {
             PlayerLoop.StopCoroutines(this, c => true);
@@ -116,11 +103,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void CancelInvoke()
-        {
-            PlayerLoop.CancelInvoke(this, null);
         }
 
         public void CancelInvoke(string methodName)

@@ -33,12 +33,6 @@ namespace UnityEngine
             m_transform = (Transform)AddComponent(typeof(Transform));
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         public Transform transform { get { return m_transform; } }
 
         public bool activeSelf { get { return m_activeSelf; } }

@@ -13,11 +13,6 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;

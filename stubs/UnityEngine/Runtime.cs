@@ -37,8 +37,6 @@ namespace UnityEngine
             }
         }
 
-        public static float value { get { return (float)s_random.NextDouble(); } }
-
         /// <summary>A whole number from min up to but not including max.</summary>
         public static int Range(int min, int max)
         {
@@ -88,17 +86,13 @@ namespace UnityEngine
     {
 
         public static void Log(object message) { PlayerLoop.Write("" + message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { PlayerLoop.Write("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { PlayerLoop.Write("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
 
         /// <summary>Pauses the editor in Unity; a built player, as here, goes on.</summary>
         public static void Break() { PlayerLoop.Write("Debug.Break"); }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public enum RuntimePlatform
